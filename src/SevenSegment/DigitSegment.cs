@@ -1,0 +1,186 @@
+using System;
+using System.Drawing;
+using LanvoZo;
+
+namespace SevenSegment
+{
+    /// <summary>
+    /// Draws one digit as a six-point outline; the pens are static, so every instance shares them.
+    /// </summary>
+    sealed class DigitSegment
+    {
+        /// <summary>
+        /// mOnPen holds no pen until SetColor runs, so SetColor must be called before anything
+        /// draws with it.
+        /// </summary>
+        private static Pen mOffPen = new Pen(Color.FromArgb(0xff, 0, 0));
+
+        private static Pen mOnPen;
+        private float mSegmentLength;
+        private Point[] mSegmentPoints;
+        private int[] mStates = new int[7];
+        private Rectangle mUpperDot;
+        private Rectangle mLowerDot;
+
+        /// <summary>
+        /// Only b == 1 uses the on pen; any other value draws the off outline. mStates[0] remembers
+        /// the last state: a repeated 1 draws nothing, and so does -1 after an off draw.
+        /// </summary>
+        internal void DrawSegment(int b, Graphics c)
+        {
+            bool flag = b == 1;
+            if (flag)
+            {
+                if (this.mStates[0] != b)
+                {
+                    c.DrawPolygon(mOnPen, this.mSegmentPoints);
+                    mStates[0] = 1;
+                }
+            }
+            else
+            {
+                if (this.mStates[0] != b)
+                {
+                    c.DrawPolygon(mOffPen, this.mSegmentPoints);
+                    mStates[0] = -1;
+                }
+            }
+        }
+
+        internal static void SetColor(DigitalColor b)
+        {
+            DigitSegment.mOnPen = new Pen(Color.FromArgb((int)b.Red, (int)b.Green, (int)b.Blue));
+
+            DigitSegment.mOffPen = new Pen(Color.FromArgb((int)b.OffRed, (int)b.OffGreen, (int)b.OffBlue));
+        }
+
+        /// <summary>
+        /// DOT and COLON both draw the two 3×3 dots with the on pen only when e is true; BLANK
+        /// draws them with the off pen whatever e is.
+        /// </summary>
+        internal void DrawColon(Graphics b, ColonType c, bool e)
+        {
+            if (c != ColonType.DOT)
+            {
+                if (c != ColonType.COLON)
+                {
+                    if (c == ColonType.BLANK)
+                    {
+                        b.DrawEllipse(mOffPen, this.mUpperDot.X, this.mUpperDot.Y, 3, 3);
+                        b.DrawEllipse(mOffPen, this.mLowerDot.X, this.mLowerDot.Y, 3, 3);
+                    }
+                    return;
+                }
+                if (e)
+                {
+                    b.DrawEllipse(mOnPen, this.mUpperDot.X, this.mUpperDot.Y, 3, 3);
+                    b.DrawEllipse(mOnPen, this.mLowerDot.X, this.mLowerDot.Y, 3, 3);
+                    return;
+                }
+            }
+            else if (c == ColonType.DOT)
+            {
+                if (e)
+                {
+                    b.DrawEllipse(mOnPen, this.mUpperDot.X, this.mUpperDot.Y, 3, 3);
+                    b.DrawEllipse(mOnPen, this.mLowerDot.X, this.mLowerDot.Y, 3, 3);
+                    return;
+                }
+            }
+        }
+
+        internal void DrawDigit(Graphics b)
+        {
+            b.DrawPolygon(mOffPen, mSegmentPoints);
+            mStates[0] = -1;
+        }
+
+        internal void DrawCharacter(char b, Graphics c)
+        {
+            bool flag;
+            Point[] pointArray;
+            // mSegmentPoints[1].Y is the top plus 2, so the origin is the rectangle's top-left
+            // corner.
+            Point origin = new Point(this.mSegmentPoints[0].X, this.mSegmentPoints[1].Y - 2);
+            bool flag2 = b == 'A';
+            if (flag2)
+            {
+                flag = (this.mStates[5] != b);
+                if (flag)
+                {
+                    // A, P and C are single points at x + 4, 7 and 10; mStates[5], [4] and [6]
+                    // make each draw once per instance. ' ' redraws all three with the off pen,
+                    // and any other character draws nothing.
+                    pointArray = new Point[] { new Point(4 + origin.X, 0 + origin.Y) };
+                    c.DrawPolygon(mOnPen, pointArray);
+                    mStates[5] = b;
+                }
+            }
+            else
+            {
+                bool flag3 = b == 'P';
+                if (flag3)
+                {
+                    flag = (this.mStates[4] != b);
+                    if (flag)
+                    {
+                        pointArray = new Point[] { new Point(7 + origin.X, 0 + origin.Y) };
+                        c.DrawPolygon(mOnPen, pointArray);
+                        mStates[4] = b;
+                    }
+                }
+                else
+                {
+                    bool flag4 = b == 'C';
+                    if (flag4)
+                    {
+                        flag = (this.mStates[6] != b);
+                        if (flag)
+                        {
+                            pointArray = new Point[] { new Point(10 + origin.X, 0 + origin.Y) };
+                            c.DrawPolygon(mOnPen, pointArray);
+                            mStates[6] = b;
+                        }
+                    }
+                    else
+                    {
+                        if (b == ' ')
+                        {
+                            c.DrawPolygon(mOffPen, new Point[] { new Point(4 + origin.X, 0 + origin.Y) });
+                            c.DrawPolygon(mOffPen, new Point[] { new Point(7 + origin.X, 0 + origin.Y) });
+                            c.DrawPolygon(mOffPen, new Point[] { new Point(10 + origin.X, 0 + origin.Y) });
+                        }
+                    }
+                }
+              }
+            }
+
+        internal DigitSegment(Rectangle b)
+        {
+            this.CalculateShape(b);
+        }
+
+        internal void SetBounds(Rectangle b)
+        {
+            this.CalculateShape(b);
+        }
+
+        private void CalculateShape(Rectangle b)
+        {
+            int x = b.X;
+            int y = b.Y;
+            // For (21, 1, 20, 48) the middle row is 25 and the points are (21,25), (23,3), (43,3),
+            // (43,25), (43,47), (23,47).
+            int num3 = (Math.Abs(b.Height) / 2) + y;
+            int num4 = x + 2;
+            this.mStates[0] = -1;
+            this.mSegmentPoints = new Point[] { new Point(x, num3), new Point(num4, y + 2), new Point(num4 + b.Width, y + 2), new Point(x + b.Width + 2, num3), new Point(num4 + b.Width, (y + b.Height) - 2), new Point(num4, (y + b.Height) - 2) };
+            // For width 20 and height 48: sqrt(44² + 22²) + 3 ≈ 52.19.
+            this.mSegmentLength = (float)Math.Sqrt(Math.Pow((double)(b.Height - 4.0), 2.0) + Math.Pow((double)(2.0 + b.Width), 2.0)) + 3f;
+            // Height must not be 6 or this divides by zero. For (21, 1, 20, 48) the upper dot is
+            // at (42, 12) and the lower dot at (42, 36).
+            this.mUpperDot = new Rectangle((int)Math.Ceiling((double)((((double)b.X) - (3.0 / ((double)(b.Height - 6.0)))) + 1.0 + b.Width)), (int)Math.Ceiling((double)((((double)((b.Height / 4) + b.Y)) - 1.5) + (2.0 / ((double)(b.Height - 6.0))))), 3, 3);
+            this.mLowerDot = new Rectangle((int)Math.Ceiling((double)((((double)b.X) - (3.0 / ((double)(b.Height - 6.0)))) + 1.0 + b.Width)), (int)Math.Ceiling((double)((((double)(((b.Height * 3) / 4) + b.Y)) - 1.5) - (2.0 / ((double)(b.Height - 6.0))))), 3, 3);
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using Infragistics.Win;
+using Infragistics.Win.UltraWinEditors;
+using System.Windows.Forms;
+using DravaLia.Win;
+using Codecs;
+
+namespace SpinControls
+{
+	/// <summary>
+	/// SpinButtonHelper inherits TextCodec, so TextCodec's static helpers are reachable through
+	/// this type as well.
+	/// </summary>
+	class SpinButtonHelper : TextCodec
+	{
+	    public SpinButtonHelper()
+	    {
+	    }
+
+	    /// <summary>
+	    /// The signature matches the Infragistics SpinButtonClick event, so this can be attached
+	    /// directly as a handler.
+	    /// </summary>
+	    public static void OnSpinClick(object b, SpinButtonClickEventArgs c)
+	    {
+	    }
+
+	    internal static int Clamp(int b, int c, int e)
+	    {
+	        return 0;
+	    }
+
+	    internal static float Interpolate(float b, float c, float e)
+	    {
+	        return 0;
+	    }
+
+	    internal static float ScaleValue(int b)
+	    {
+	        return 0;
+	    }
+
+	    internal static float ToRatio(int b)
+	    {
+	        return 0;
+	    }
+
+	    internal static int RoundToInt(float b)
+	    {
+	        return 0;
+	    }
+
+	    internal static string FormatValue(float b)
+	    {
+	        return "";
+	    }
+	}
+}
