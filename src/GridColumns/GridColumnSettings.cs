@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
-using Infragistics.Win.UltraWinToolbars;
 
 namespace GridColumns
 {

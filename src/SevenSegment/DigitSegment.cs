@@ -112,7 +112,7 @@ namespace SevenSegment
                     // make each draw once per instance. ' ' redraws all three with the off pen,
                     // and any other character draws nothing.
                     pointArray = new Point[] { new Point(4 + origin.X, 0 + origin.Y) };
-                    c.DrawPolygon(mOnPen, pointArray);
+                    DrawPoint(c, mOnPen, pointArray);
                     mStates[5] = b;
                 }
             }
@@ -125,7 +125,7 @@ namespace SevenSegment
                     if (flag)
                     {
                         pointArray = new Point[] { new Point(7 + origin.X, 0 + origin.Y) };
-                        c.DrawPolygon(mOnPen, pointArray);
+                        DrawPoint(c, mOnPen, pointArray);
                         mStates[4] = b;
                     }
                 }
@@ -138,7 +138,7 @@ namespace SevenSegment
                         if (flag)
                         {
                             pointArray = new Point[] { new Point(10 + origin.X, 0 + origin.Y) };
-                            c.DrawPolygon(mOnPen, pointArray);
+                            DrawPoint(c, mOnPen, pointArray);
                             mStates[6] = b;
                         }
                     }
@@ -146,14 +146,23 @@ namespace SevenSegment
                     {
                         if (b == ' ')
                         {
-                            c.DrawPolygon(mOffPen, new Point[] { new Point(4 + origin.X, 0 + origin.Y) });
-                            c.DrawPolygon(mOffPen, new Point[] { new Point(7 + origin.X, 0 + origin.Y) });
-                            c.DrawPolygon(mOffPen, new Point[] { new Point(10 + origin.X, 0 + origin.Y) });
+                            DrawPoint(c, mOffPen, new Point[] { new Point(4 + origin.X, 0 + origin.Y) });
+                            DrawPoint(c, mOffPen, new Point[] { new Point(7 + origin.X, 0 + origin.Y) });
+                            DrawPoint(c, mOffPen, new Point[] { new Point(10 + origin.X, 0 + origin.Y) });
                         }
                     }
                 }
               }
             }
+
+        // GDI+ refuses a polygon of one point, so a single point is filled as one pixel.
+        private static void DrawPoint(Graphics c, Pen pen, Point[] points)
+        {
+            using (SolidBrush brush = new SolidBrush(pen.Color))
+            {
+                c.FillRectangle(brush, points[0].X, points[0].Y, 1, 1);
+            }
+        }
 
         internal DigitSegment(Rectangle b)
         {

@@ -7,7 +7,6 @@ using DravaLia.Common.Logging;
 using DravaLia.Helper;
 using DravaLia.Helper.Win;
 using DravaLia.Win;
-using DravaLia.Win.ClientServices;
 using DravaLia.mTrax;
 using DravaLia.mTrax.Data;
 
@@ -138,6 +137,15 @@ namespace Startup
 
 	    internal static void InitializeServices()
 	    {
+	        SplashScreen.SetStatus("Opening the log...");
+	        Log = new Logger(CommonDataFolder);
+	        Log.Write("Trace", "Start Application");
+	        ProductInfo = new ProductInfo(Assembly.GetExecutingAssembly());
+	        SplashScreen.SetStatus("Loading the library...");
+	        DataStore = new mTraxData(CommonDataFolder);
+	        WindowTitle = "mTrax " + ProductInfo.AssemblyVersion;
+	        SplashScreen.SetStatus("Opening the main window...");
+	        MainForm = new frmMain();
 	    }
 
 #region EntryPoint
@@ -233,6 +241,7 @@ namespace Startup
 
 		private static void OnTrialTimerTick(object b, EventArgs c)
 		{
+			MessageBox.Show(MainForm, "Trial Products are not recommended for use in a production setting.", WindowTitle);
 		}
 
 		private static void ApplyColor(Color b)
@@ -241,6 +250,7 @@ namespace Startup
 
 		private static void ShowSplash()
 		{
+			SplashScreen.Show("mTrax");
 		}
 
 		private static void UpdateState()

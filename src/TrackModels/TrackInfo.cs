@@ -11,6 +11,9 @@ namespace TrackModels
 
         internal TrackInfo(string filePath, bool isChecked, bool isMissing)
         {
+            FilePath = filePath;
+            IsChecked = isChecked;
+            IsMissing = isMissing;
         }
     }
 }

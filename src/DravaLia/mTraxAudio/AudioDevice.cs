@@ -2,7 +2,6 @@ using System.IO;
 using System.Windows.Forms;
 using Un4seen.Bass.AddOn.Enc;
 using Un4seen.Bass.AddOn.Midi;
-using Un4seen.Bass.AddOn.Vst;
 using Un4seen.Bass;
 
 namespace DravaLia.mTraxAudio

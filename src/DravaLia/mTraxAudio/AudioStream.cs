@@ -4,7 +4,6 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Un4seen.Bass.AddOn.Midi;
-using Un4seen.Bass.AddOn.Mix;
 using Un4seen.Bass.Misc;
 using Un4seen.Bass;
 using DravaLia.Common.Logging;

@@ -456,14 +456,6 @@ namespace DravaLia.mTraxAudio
             // check if drive is available
             drive = this.mFileName.Substring(0, this.mFileName.IndexOf(":\\") + 2);
 
-            if (drive != null)
-            {
-                if (drive.StartsWith("/"))
-                {
-                    drive = drive.Replace("/", "\\");
-                }
-            }
-
             DriveInfo df = new DriveInfo(drive);
 
             // On this return the previously read file, if any, stays open and the properties keep

@@ -28,7 +28,11 @@ namespace DravaLia.mTrax.Properties {
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
-                return null;
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("DravaLia.mTrax.Properties.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
             }
         }
         
@@ -38,9 +42,10 @@ namespace DravaLia.mTrax.Properties {
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         internal static global::System.Globalization.CultureInfo Culture {
             get {
-                return null;
+                return resourceCulture;
             }
             set {
+                resourceCulture = value;
             }
         }
         
@@ -677,7 +682,8 @@ namespace DravaLia.mTrax.Properties {
         /// </summary>
         internal static System.Drawing.Bitmap yellowdot {
             get {
-                return null;
+                object obj = ResourceManager.GetObject("yellowdot", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         

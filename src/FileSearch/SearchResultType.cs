@@ -1,0 +1,8 @@
+namespace FileSearch
+{
+    internal enum SearchResultType
+    {
+        Folder,
+        LibraryFolder
+    }
+}

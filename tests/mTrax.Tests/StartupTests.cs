@@ -1,0 +1,127 @@
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using DravaLia.mTrax.Data;
+using DravaLia.mTraxAudio;
+using DravaLia.Win;
+using LanvoZo;
+using Startup;
+using Xunit;
+
+namespace mTrax.Tests
+{
+    public class StartupTests
+    {
+        [Fact]
+        public void LicenceCheckRefuses()
+        {
+            Assert.Throws<LicenseException>(() => LicenseManager.Validate(typeof(AppStartup)));
+        }
+
+        [Fact]
+        public void ServicesStartAndShutdownSavesBacksUpAndPurges()
+        {
+            string folder = TestFiles.NewFolder();
+            AppStartup.CommonDataFolder = folder;
+            AppStartup.InitializeServices();
+            Assert.StartsWith("mTrax ", AppStartup.WindowTitle);
+            Assert.NotNull(AppStartup.MainForm);
+            AppStartup.DataStore.Tracks.AddTracksRow("/music/a.wav")["Title"] = "A";
+            AppStartup.DataStore.Settings.MaxBackupFiles = 2;
+
+            // Main's shutdown, run three times.
+            for (int i = 0; i < 3; i++)
+            {
+                AppStartup.DataStore.Update();
+                AppStartup.DataStore.Backup.CreateBackup(false);
+                AppStartup.DataStore.Backup.PurgeBackups(AppStartup.DataStore.Settings.MaxBackupFiles);
+            }
+            AppStartup.Log.Dispose();
+            AppStartup.MainForm.Dispose();
+
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(folder, "Backup")).Length);
+            mTraxData reloaded = new mTraxData(folder);
+            Assert.Equal("A", reloaded.Tracks[0]["Title"]);
+            Assert.Equal(2, reloaded.Settings.MaxBackupFiles);
+            Assert.Contains("Start Application", File.ReadAllText(Path.Combine(folder, "mTrax.log")));
+        }
+
+        [Fact]
+        public void SecondInstanceOfTheSameNameIsNotSingle()
+        {
+            using (SingleProgramInstance first = new SingleProgramInstance(Assembly.GetExecutingAssembly(), "tests_pipe"))
+            using (SingleProgramInstance second = new SingleProgramInstance(Assembly.GetExecutingAssembly(), "tests_pipe"))
+            {
+                Assert.True(first.IsSingleInstance);
+                Assert.False(second.IsSingleInstance);
+                second.RaiseOtherProcess();
+            }
+            using (SingleProgramInstance next = new SingleProgramInstance(Assembly.GetExecutingAssembly(), "tests_pipe"))
+            {
+                Assert.True(next.IsSingleInstance);
+            }
+        }
+
+        [Fact]
+        public void AudioTagReadsAndWritesTags()
+        {
+            string file = TestFiles.WriteWav(TestFiles.NewFolder() + "tagged.wav", 1);
+            AudioTag tag = new AudioTag();
+            Assert.True(tag.Read(file));
+            tag.Title = "Song";
+            tag.Artist = "Band";
+            tag.Album = "Record";
+            tag.Genre = "Jazz";
+            tag.Year = 1999;
+            Assert.True(tag.Write());
+
+            AudioTag again = new AudioTag();
+            Assert.True(again.Read(file));
+            Assert.Equal("Song", again.Title);
+            Assert.Equal("Band", again.Artist);
+            Assert.Equal("Record", again.Album);
+            Assert.Equal("Jazz", again.Genre);
+            Assert.Equal(1999, again.Year);
+            Assert.Equal(8000, again.SampleRate);
+            Assert.Equal(2, again.Channels);
+        }
+
+        private class PaintedClock : DigitalClockCtrl
+        {
+            internal Bitmap PaintIn(ClockType type)
+            {
+                SetClockType = type;
+                Bitmap bitmap = new Bitmap(Width, Height);
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    OnPaint(new PaintEventArgs(g, ClientRectangle));
+                }
+                return bitmap;
+            }
+        }
+
+        [Fact]
+        public void ClockPaintsInEachMode()
+        {
+            using (PaintedClock clock = new PaintedClock())
+            {
+                clock.Size = new Size(220, 52);
+                clock.SetDigitalColor = new DigitalColor { Green = 255, OffRed = 255 };
+                bool countDownDone = false;
+                clock.CountDownDone += delegate { countDownDone = true; };
+                foreach (ClockType type in new[] { ClockType.Clock, ClockType.CalendarForm, ClockType.CountDown })
+                {
+                    Bitmap bitmap = clock.PaintIn(type);
+                    int offPixels = 0;
+                    for (int x = 0; x < bitmap.Width; x++)
+                        for (int y = 0; y < bitmap.Height; y++)
+                            if (bitmap.GetPixel(x, y).ToArgb() == Color.Red.ToArgb()) offPixels++;
+                    Assert.True(offPixels > 50, type + " drew " + offPixels);
+                }
+                Assert.True(countDownDone);
+            }
+        }
+    }
+}
