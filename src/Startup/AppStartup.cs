@@ -9,6 +9,7 @@ using DravaLia.Helper.Win;
 using DravaLia.Win;
 using DravaLia.mTrax;
 using DravaLia.mTrax.Data;
+using DravaLia.mTraxAudio;
 
 using System;
 using System.ComponentModel;
@@ -143,6 +144,7 @@ namespace Startup
 	        ProductInfo = new ProductInfo(Assembly.GetExecutingAssembly());
 	        SplashScreen.SetStatus("Loading the library...");
 	        DataStore = new mTraxData(CommonDataFolder);
+	        TimeStretchProfileManager.Initialize("Default");
 	        WindowTitle = "mTrax " + ProductInfo.AssemblyVersion;
 	        SplashScreen.SetStatus("Opening the main window...");
 	        MainForm = new frmMain();

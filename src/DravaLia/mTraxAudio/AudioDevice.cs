@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Windows.Forms;
 using Un4seen.Bass.AddOn.Enc;
@@ -42,11 +43,11 @@ namespace DravaLia.mTraxAudio
 
         #region Properties
         /// <summary>
-        /// This returns -1, so a caller testing for a count above zero treats recording as
-        /// unavailable.
+        /// The number of recording devices; a caller testing for a count above zero finds whether
+        /// recording is available.
         /// </summary>
         public int RecordingDeviceCount { 
-            get { return -1; } 
+            get { return Bass.BASS_RecordGetDeviceCount(); } 
         }
 
 
@@ -58,11 +59,15 @@ namespace DravaLia.mTraxAudio
         /// must call it themselves.
         /// </summary>
         public void Dispose()
-        {}
+        {
+            Stop();
+        }
 
         public string GetInfo()
         {
-            return "";
+            BASS_DEVICEINFO device = Bass.BASS_GetDeviceInfo(Bass.BASS_GetDevice());
+            return string.Format("BASS {0}.{1}.{2}.{3}, device: {4}", (bassVersion >> 24) & 0xff, (bassVersion >> 16) & 0xff,
+                (bassVersion >> 8) & 0xff, bassVersion & 0xff, device == null ? "none" : device.name);
         }
 
         /// <summary>
@@ -70,13 +75,29 @@ namespace DravaLia.mTraxAudio
         /// This function should be called by the Application on Startup.
         /// </summary>
         public void Start()
-        {}
+        {
+            BassNet.Registration(BASS_NET_REGISTRATION_KEY, BASS_NET_REGISTRATION_NAME);
+            if (!Bass.BASS_Init(-1, 44100, BASSInit.BASS_DEVICE_DEFAULT, IntPtr.Zero))
+            {
+                OnError("Unable to initialize the audio device: " + Bass.BASS_ErrorGetCode());
+                return;
+            }
+            bassVersion = Bass.BASS_GetVersion();
+            // A plug-in that is missing only leaves its format unplayable.
+            Bass.BASS_PluginLoad(AAC_DLL_FILE);
+            Bass.BASS_PluginLoad(WMA_DLL_FILE);
+            Bass.BASS_PluginLoad(ENC_DLL_FILE);
+            bassEncoderVersion = BassEnc.BASS_Encode_GetVersion();
+            bassMidiVersion = BassMidi.BASS_MIDI_GetVersion();
+        }
 
         /// <summary>
         /// This function releases the Bass Device from memory.
         /// </summary>
         public void Stop()
-        {}
+        {
+            Bass.BASS_Free();
+        }
 
         #endregion Interface Methods
 
@@ -87,7 +108,12 @@ namespace DravaLia.mTraxAudio
         /// </summary>
         /// <param name="msg"></param>
         protected void OnError(string msg)
-        {}
+        {
+            if (AudioError != null)
+            {
+                AudioError(msg);
+            }
+        }
 
         #endregion Other Methods
     }

@@ -16,6 +16,8 @@ namespace DravaLia.mTraxAudio
 
     public delegate void VolumeChangedEventHandler(int volume);
 
+    public delegate void TrackEndEventHandler(object sender);
+
     public enum AudioStatusType
     {
         Stopped,

@@ -17,7 +17,27 @@ namespace DravaLia.mTraxAudio
         /// This must run before CurrentProfile is set.
         /// </summary>
         public static void Initialize(string CurrentAudioProfile)
-        { }
+        {
+            TimeStretchProfiles = new Dictionary<string, TimeStretchProfile>();
+            // SoundTouch's own defaults.
+            AddProfile("Default", true, 32, 12, 82, 28);
+            AddProfile("Speech", true, 32, 8, 40, 15);
+            AddProfile("Music", true, 64, 16, 100, 30);
+            TimeStretchProfile profile;
+            currentProfile = TimeStretchProfiles.TryGetValue(CurrentAudioProfile ?? "", out profile) ? profile : TimeStretchProfiles["Default"];
+        }
+
+        private static void AddProfile(string name, bool useAAFilter, int aaFilterLength, int overlap, int sequence, int seekWindow)
+        {
+            TimeStretchProfile profile = new TimeStretchProfile();
+            profile.Name = name;
+            profile.UseAAFilter = useAAFilter;
+            profile.AntiAliasAFilterLength = aaFilterLength;
+            profile.OverlapMilliSeconds = overlap;
+            profile.SequenceMilliseconds = sequence;
+            profile.SeekWindowMilliseconds = seekWindow;
+            TimeStretchProfiles[name] = profile;
+        }
 
         /// <summary>
         /// Gets or sets the currentProfile. Before Setting the Current Profile, u have to ensure that the Profile has already been initialized
@@ -25,9 +45,8 @@ namespace DravaLia.mTraxAudio
         /// </summary>
         public static TimeStretchProfile CurrentProfile
         {
-            get { return null; }
-            set
-            {}
+            get { return currentProfile; }
+            set { currentProfile = value; }
         }
     }
 }
