@@ -1,3 +1,4 @@
+using System;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using System.Windows.Forms;
@@ -26,32 +27,32 @@ namespace SpinControls
 
 	    internal static int Clamp(int b, int c, int e)
 	    {
-	        return 0;
+	        return Math.Max(c, Math.Min(e, b));
 	    }
 
 	    internal static float Interpolate(float b, float c, float e)
 	    {
-	        return 0;
+	        return b + (c - b) * e;
 	    }
 
 	    internal static float ScaleValue(int b)
 	    {
-	        return 0;
+	        return b / 10f;
 	    }
 
 	    internal static float ToRatio(int b)
 	    {
-	        return 0;
+	        return b / 100f;
 	    }
 
 	    internal static int RoundToInt(float b)
 	    {
-	        return 0;
+	        return (int)Math.Round(b);
 	    }
 
 	    internal static string FormatValue(float b)
 	    {
-	        return "";
+	        return b.ToString("+0.0;-0.0;0.0") + " dB";
 	    }
 	}
 }

@@ -1,19 +1,42 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
+using ButtonPanels;
 using DravaLia.Helper.Win;
+using DravaLia.mTrax.Controls;
+using DravaLia.mTraxAudio;
+using Startup;
 
 namespace DravaLia.mTrax
 {
     /// <summary>
-    /// The main window: it hosts the player's panels and opens the documents and dialogs.
+    /// The main window: it owns the audio device and the player, hosts the navigation and
+    /// equalizer panels, and opens the documents and dialogs.
     /// </summary>
     public class frmMain : Form
     {
+        internal AudioDevice Device;
+        internal AudioStream Player;
+        internal NavigationControl Navigation;
+        internal ButtonPanel EqualizerPanel;
         private MenuStrip menuStrip;
+        internal ToolStripMenuItem MuteMenuItem;
+        internal ToolStripMenuItem EqualizerMenuItem;
 
         public frmMain()
         {
             InitializeComponent();
+            Device = new AudioDevice();
+            Player = new AudioStream(AppStartup.Log);
+            Player.RecordingFileName = Path.Combine(AppStartup.CommonDataFolder, "Recording.wav");
+            Player.PositionChanged += delegate { Navigation.RefreshState(); };
+            Player.TrackEnd += delegate { Navigation.RefreshState(); };
+            Navigation.Player = Player;
+        }
+
+        private void frmMain_Load(object sender, EventArgs e)
+        {
+            Device.Start();
         }
 
         private void frmMain_Shown(object sender, EventArgs e)
@@ -21,16 +44,67 @@ namespace DravaLia.mTrax
             SplashScreen.Close();
         }
 
+        private void frmMain_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            Player.ReleaseStream();
+            Device.Stop();
+        }
+
+        private void EjectButton_Click(object sender, EventArgs e)
+        {
+            Player.Stop();
+            Player.ReleaseStream();
+            Player.FileName = null;
+            Navigation.RefreshState();
+        }
+
+        private void EqualizerPanel_ActionRequested(object sender, string name, int band, float level)
+        {
+            if (name == "Hide")
+            {
+                EqualizerPanel.Visible = false;
+            }
+            else
+            {
+                Player.Equalizer.SetBandGain(band, level);
+            }
+        }
+
         private void InitializeComponent()
         {
             menuStrip = new MenuStrip();
+            Navigation = new NavigationControl();
+            EqualizerPanel = new ButtonPanel();
+            ToolStripMenuItem playerMenu = new ToolStripMenuItem("&Player");
+            MuteMenuItem = new ToolStripMenuItem("&Mute");
+            EqualizerMenuItem = new ToolStripMenuItem("&Equalizer");
             SuspendLayout();
-            MainMenuStrip = menuStrip;
+
+            MuteMenuItem.Click += delegate
+            {
+                Navigation.IsMuted = !Navigation.IsMuted;
+                MuteMenuItem.Checked = Navigation.IsMuted;
+                Navigation.HandleMuteChanged();
+            };
+            EqualizerMenuItem.Click += delegate { EqualizerPanel.Visible = true; };
+            playerMenu.DropDownItems.AddRange(new ToolStripItem[] { MuteMenuItem, EqualizerMenuItem });
+            menuStrip.Items.Add(playerMenu);
+
+            Navigation.Dock = DockStyle.Bottom;
+            Navigation.EjectButton.Click += new EventHandler(EjectButton_Click);
+            EqualizerPanel.Dock = DockStyle.Right;
+            EqualizerPanel.ActionRequested += new PanelEvents.ActionRequestedHandler(EqualizerPanel_ActionRequested);
+
+            Controls.Add(EqualizerPanel);
+            Controls.Add(Navigation);
             Controls.Add(menuStrip);
+            MainMenuStrip = menuStrip;
             IsMdiContainer = true;
-            ClientSize = new System.Drawing.Size(800, 600);
+            ClientSize = new System.Drawing.Size(900, 640);
             Name = "frmMain";
+            Load += new EventHandler(frmMain_Load);
             Shown += new EventHandler(frmMain_Shown);
+            FormClosed += new FormClosedEventHandler(frmMain_FormClosed);
             ResumeLayout(false);
             PerformLayout();
         }
