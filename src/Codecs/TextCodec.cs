@@ -19,12 +19,12 @@ namespace Codecs
 
 	    public static string EncodeBytes(byte[] b)
 	    {
-	        return "";
+	        return System.Convert.ToBase64String(b);
 	    }
 
 	    public static bool IsNullValue(object b)
 	    {
-	        return true;
+	        return b == null || b is System.DBNull;
 	    }
 
 	    public static void WriteText(string b)
@@ -33,7 +33,7 @@ namespace Codecs
 
 	    public static byte[] DecodeText(string b)
 	    {
-	        return null;
+	        return System.Convert.FromBase64String(b);
 	    }
 	}
 }

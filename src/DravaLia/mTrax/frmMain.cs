@@ -22,6 +22,7 @@ namespace DravaLia.mTrax
         private MenuStrip menuStrip;
         internal ToolStripMenuItem MuteMenuItem;
         internal ToolStripMenuItem EqualizerMenuItem;
+        internal ToolStripMenuItem TracksMenuItem;
 
         public frmMain()
         {
@@ -58,6 +59,16 @@ namespace DravaLia.mTrax
             Navigation.RefreshState();
         }
 
+        // The skip button plays the next or previous track of the active track document.
+        private void SkipTrack(int step)
+        {
+            frmTrackDocument document = ActiveMdiChild as frmTrackDocument;
+            if (document != null)
+            {
+                document.PlayNext(step);
+            }
+        }
+
         private void EqualizerPanel_ActionRequested(object sender, string name, int band, float level)
         {
             if (name == "Hide")
@@ -75,10 +86,21 @@ namespace DravaLia.mTrax
             menuStrip = new MenuStrip();
             Navigation = new NavigationControl();
             EqualizerPanel = new ButtonPanel();
+            ToolStripMenuItem fileMenu = new ToolStripMenuItem("&File");
+            TracksMenuItem = new ToolStripMenuItem("&Tracks");
             ToolStripMenuItem playerMenu = new ToolStripMenuItem("&Player");
             MuteMenuItem = new ToolStripMenuItem("&Mute");
             EqualizerMenuItem = new ToolStripMenuItem("&Equalizer");
             SuspendLayout();
+
+            TracksMenuItem.Click += delegate
+            {
+                frmTrackDocument document = new frmTrackDocument();
+                document.MdiParent = this;
+                document.Show();
+            };
+            fileMenu.DropDownItems.Add(TracksMenuItem);
+            menuStrip.Items.Add(fileMenu);
 
             MuteMenuItem.Click += delegate
             {
@@ -92,6 +114,8 @@ namespace DravaLia.mTrax
 
             Navigation.Dock = DockStyle.Bottom;
             Navigation.EjectButton.Click += new EventHandler(EjectButton_Click);
+            Navigation.uxSkipButton.Click += delegate { SkipTrack(1); };
+            Navigation.uxSkipButton.DoubleClick += delegate { SkipTrack(-1); };
             EqualizerPanel.Dock = DockStyle.Right;
             EqualizerPanel.ActionRequested += new PanelEvents.ActionRequestedHandler(EqualizerPanel_ActionRequested);
 
