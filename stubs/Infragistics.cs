@@ -302,11 +302,15 @@ namespace Infragistics.Win.UltraWinStatusBar
         public event PanelEventHandler ButtonClick;
         public event PanelEventHandler PanelActivating;
 
-        protected override void OnItemClicked(ToolStripItemClickedEventArgs e)
+        protected override void OnItemAdded(ToolStripItemEventArgs e)
         {
-            base.OnItemClicked(e);
-            PanelEventHandler handler = e.ClickedItem is ToolStripButton ? ButtonClick : PanelActivating;
-            if (handler != null) handler(this, new PanelEventArgs(e.ClickedItem));
+            base.OnItemAdded(e);
+            ToolStripItem item = e.Item;
+            item.Click += delegate
+            {
+                PanelEventHandler handler = item is ToolStripButton ? ButtonClick : PanelActivating;
+                if (handler != null) handler(this, new PanelEventArgs(item));
+            };
         }
     }
 }

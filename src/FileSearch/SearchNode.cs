@@ -31,8 +31,8 @@ namespace FileSearch
 
 	    internal static event EventHandler SearchCompleted
 	    {
-	        add { }
-	        remove { }
+	        add { searchCompletedHandler += value; }
+	        remove { searchCompletedHandler -= value; }
 	    }
 
 	    internal SearchNode(List<string> searchPatterns)
@@ -41,6 +41,9 @@ namespace FileSearch
 
 	    internal SearchNode(List<string> searchPatterns, List<DriveInfo> drives)
 	    {
+	        SearchPatterns = searchPatterns;
+	        Children = new List<SearchNode>();
+	        this.drives = drives;
 	    }
 
 	    /// <summary>
@@ -48,6 +51,11 @@ namespace FileSearch
 	    /// </summary>
 	    private SearchNode(SearchNode b, string c, string e)
 	    {
+	        parent = b;
+	        path = c;
+	        name = e;
+	        SearchPatterns = b == null ? new List<string>() : b.SearchPatterns;
+	        Children = new List<SearchNode>();
 	    }
 
 	    /// <summary>
@@ -93,32 +101,46 @@ namespace FileSearch
 
 	    public string Name()
 	    {
-	        return "";
+	        return name;
 	    }
 
+	    /// <summary>
+	    /// The node's score: its share of matching files, raised by SizeWeight for more of them.
+	    /// </summary>
 	    public float Weight()
 	    {
-	        return 0;
+	        return count == 0 ? 0 : Ratio() * (1 + SizeWeight * (float)Math.Log10(count));
 	    }
 
 	    internal static List<DriveInfo> GetDrives()
 	    {
-	        return null;
+	        return new List<DriveInfo>(DriveInfo.GetDrives()).FindAll(drive => drive.IsReady);
 	    }
 
+		// Best first: the higher weight sorts before the lower.
 		private int Compare(SearchNode b)
 		{
-		    return 0;
+		    return b.Weight().CompareTo(Weight());
 		}
 
 		private DataTable CreateTable()
 		{
-		    return null;
+		    DataTable table = new DataTable("LibraryFolders");
+		    table.Columns.Add("Path", typeof(string));
+		    table.Columns.Add("Name", typeof(string));
+		    table.Columns.Add("Files", typeof(int));
+		    table.Columns.Add("AudioFiles", typeof(int));
+		    table.Columns.Add("Score", typeof(float));
+		    return table;
 		}
 
+	    // Counts the folder's files and the ones whose extension is among SearchPatterns.
 	    private int CountFiles()
 	    {
-	        return 0;
+	        string[] files = Directory.GetFiles(path);
+	        total = files.Length;
+	        count = Array.FindAll(files, file => SearchPatterns.Contains(System.IO.Path.GetExtension(file).ToLowerInvariant())).Length;
+	        return count;
 	    }
 
 	    private int CountFolders()
@@ -133,33 +155,105 @@ namespace FileSearch
 
 	    private void AddChild(SearchNode b)
 	    {
+	        Children.Add(b);
 	    }
 
+	    /// <summary>
+	    /// A node that searches the folder b; its SearchPatterns start empty.
+	    /// </summary>
 	    internal static SearchNode FromPath(string b)
 	    {
-	        return null;
+	        return new SearchNode(null, b, System.IO.Path.GetFileName(b));
+	    }
+
+	    // Counts node's files and walks its folders down to MaxDepth, passing over hidden ones
+	    // unless IncludeHidden is set and those that cannot be read.
+	    private void Walk(SearchNode node, int depth)
+	    {
+	        SetNextNode(node);
+	        node.level = depth;
+	        node.index = nodeCount++;
+	        allNodes.Add(node);
+	        try
+	        {
+	            node.CountFiles();
+	            if (depth >= MaxDepth)
+	            {
+	                return;
+	            }
+	            foreach (DirectoryInfo folder in new DirectoryInfo(node.path).GetDirectories())
+	            {
+	                if (IncludeHidden || (folder.Attributes & FileAttributes.Hidden) == 0)
+	                {
+	                    SearchNode child = new SearchNode(node, folder.FullName, folder.Name);
+	                    node.AddChild(child);
+	                    Walk(child, depth + 1);
+	                }
+	            }
+	        }
+	        catch (UnauthorizedAccessException)
+	        {
+	        }
+	        catch (IOException)
+	        {
+	        }
 	    }
 
 	    internal void StartSearch()
 	    {
+	        // The results of an earlier search are dropped, so this one gives only its own.
+	        allNodes.Clear();
+	        nodeCount = 0;
+	        if (drives == null)
+	        {
+	            Walk(this, 0);
+	        }
+	        else
+	        {
+	            foreach (DriveInfo drive in drives)
+	            {
+	                SearchNode root = new SearchNode(this, drive.RootDirectory.FullName, drive.Name);
+	                AddChild(root);
+	                Walk(root, 0);
+	            }
+	        }
+	        SetNextNode(null);
+	        RaiseSearchCompleted(EventArgs.Empty);
 	    }
 
 	    internal DataTable GetResultTable()
 	    {
-	        return null;
+	        return BuildTable(ScoreThreshold, 0, MaxResults());
 	    }
 
+	    /// <summary>
+	    /// The folders whose share of matching files reaches b and whose weight reaches c, best
+	    /// first, at most e of them.
+	    /// </summary>
 	    internal DataTable BuildTable(float b, float c, int e)
 	    {
-	        return null;
+	        List<SearchNode> found = allNodes.FindAll(node => node.count > 0 && node.Ratio() >= b && node.Weight() >= c);
+	        found.Sort((x, y) => x.Compare(y));
+	        DataTable table = CreateTable();
+	        foreach (SearchNode node in found.GetRange(0, Math.Min(e, found.Count)))
+	        {
+	            table.Rows.Add(node.path, node.name, node.total, node.count, node.Weight());
+	        }
+	        return table;
 	    }
 
 	    internal void RaiseSearchCompleted(EventArgs b)
 	    {
+	        EventHandler handler = searchCompletedHandler;
+	        if (handler != null)
+	        {
+	            handler(this, b);
+	        }
 	    }
 
 	    internal void AddPattern(string b)
 	    {
+	        SearchPatterns.Add(b);
 	    }
 
 	    internal void SetLevel(int b)
@@ -183,12 +277,12 @@ namespace FileSearch
 
 	    internal int Index()
 	    {
-	        return 0;
+	        return index;
 	    }
 
 	    internal string Path()
 	    {
-	        return "";
+	        return path;
 	    }
 
 	    internal SearchNode Parent()
@@ -198,7 +292,7 @@ namespace FileSearch
 
 	    internal float Ratio()
 	    {
-	        return 0;
+	        return total == 0 ? 0 : (float)count / total;
 	    }
 
 	    internal DataTable Results()
@@ -215,18 +309,22 @@ namespace FileSearch
 	    {
 	    }
 
+	    /// <summary>
+	    /// On the node a search started from: the folder it is searching now.
+	    /// </summary>
 	    internal SearchNode NextNode()
 	    {
-	        return null;
+	        return nextNode;
 	    }
 
 	    internal void SetNextNode(SearchNode b)
 	    {
+	        nextNode = b;
 	    }
 
 	    internal int MaxResults()
 	    {
-	        return 0;
+	        return 100;
 	    }
 
 	    internal int FileCount()

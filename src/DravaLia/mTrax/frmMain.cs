@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using ButtonPanels;
@@ -23,6 +24,12 @@ namespace DravaLia.mTrax
         internal ToolStripMenuItem MuteMenuItem;
         internal ToolStripMenuItem EqualizerMenuItem;
         internal ToolStripMenuItem TracksMenuItem;
+        internal ToolStripMenuItem FindLibraryMenuItem;
+
+        /// <summary>
+        /// The extensions of the audio files the program plays.
+        /// </summary>
+        internal static readonly List<string> AudioExtensions = new List<string> { ".wav", ".mp3", ".wma", ".aac", ".m4a", ".ogg", ".flac" };
 
         public frmMain()
         {
@@ -59,6 +66,19 @@ namespace DravaLia.mTrax
             Navigation.RefreshState();
         }
 
+        // Searches the drives for library folders; the folder picked with OK becomes LibraryPath.
+        private void FindLibraryFolders()
+        {
+            using (frmFindLibraryFolders dialog = new frmFindLibraryFolders(AudioExtensions))
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK && dialog.SelectedFolder != null)
+                {
+                    Properties.Settings.Default.LibraryPath = dialog.SelectedFolder;
+                    Properties.Settings.Default.Save();
+                }
+            }
+        }
+
         // The skip button plays the next or previous track of the active track document.
         private void SkipTrack(int step)
         {
@@ -88,6 +108,7 @@ namespace DravaLia.mTrax
             EqualizerPanel = new ButtonPanel();
             ToolStripMenuItem fileMenu = new ToolStripMenuItem("&File");
             TracksMenuItem = new ToolStripMenuItem("&Tracks");
+            FindLibraryMenuItem = new ToolStripMenuItem("&Find library folders...");
             ToolStripMenuItem playerMenu = new ToolStripMenuItem("&Player");
             MuteMenuItem = new ToolStripMenuItem("&Mute");
             EqualizerMenuItem = new ToolStripMenuItem("&Equalizer");
@@ -99,7 +120,8 @@ namespace DravaLia.mTrax
                 document.MdiParent = this;
                 document.Show();
             };
-            fileMenu.DropDownItems.Add(TracksMenuItem);
+            FindLibraryMenuItem.Click += delegate { FindLibraryFolders(); };
+            fileMenu.DropDownItems.AddRange(new ToolStripItem[] { TracksMenuItem, FindLibraryMenuItem });
             menuStrip.Items.Add(fileMenu);
 
             MuteMenuItem.Click += delegate
