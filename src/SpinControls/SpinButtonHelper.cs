@@ -23,6 +23,9 @@ namespace SpinControls
 	    /// </summary>
 	    public static void OnSpinClick(object b, SpinButtonClickEventArgs c)
 	    {
+	        UltraComboEditor combo = (UltraComboEditor)b;
+	        int step = c.ButtonType == SpinButtonItem.NextItem ? 1 : -1;
+	        combo.SelectedIndex = Clamp(combo.SelectedIndex + step, 0, combo.Items.Count - 1);
 	    }
 
 	    internal static int Clamp(int b, int c, int e)

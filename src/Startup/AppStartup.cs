@@ -10,10 +10,12 @@ using DravaLia.Win;
 using DravaLia.mTrax;
 using DravaLia.mTrax.Data;
 using DravaLia.mTraxAudio;
+using FileSearch;
 
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Globalization;
 using System.Reflection;
 
 namespace Startup
@@ -144,7 +146,15 @@ namespace Startup
 	        ProductInfo = new ProductInfo(Assembly.GetExecutingAssembly());
 	        SplashScreen.SetStatus("Loading the library...");
 	        DataStore = new mTraxData(CommonDataFolder);
-	        TimeStretchProfileManager.Initialize("Default");
+	        TimeStretchProfileManager.Initialize(DataStore.Settings.TimeStretchProfile);
+	        SearchNode.IncludeHidden = DataStore.Settings.IncludeHidden;
+	        SearchNode.MaxDepth = DataStore.Settings.SearchDepth;
+	        if (DravaLia.mTrax.Properties.Settings.Default.CurrentCulture != "")
+	        {
+	            CultureInfo culture = new CultureInfo(DravaLia.mTrax.Properties.Settings.Default.CurrentCulture);
+	            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+	            System.Threading.Thread.CurrentThread.CurrentUICulture = culture;
+	        }
 	        WindowTitle = "mTrax " + ProductInfo.AssemblyVersion;
 	        SplashScreen.SetStatus("Opening the main window...");
 	        MainForm = new frmMain();

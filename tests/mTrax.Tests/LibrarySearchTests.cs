@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -93,39 +92,21 @@ namespace mTrax.Tests
             File.WriteAllText(Path.Combine(library, "song.wav"), "");
             SearchNode.MaxDepth = 1;
             int listed = -1;
-            int step = 0;
-            int ticks = 0;
-            Timer timer = new Timer();
-            timer.Interval = 100;
-            timer.Tick += delegate
-            {
-                Form dialog = Application.OpenForms.OfType<frmFindLibraryFolders>().FirstOrDefault();
-                if (dialog == null) return;
-                if (++ticks > 100) dialog.Close();
-                CheckedListBox drives = (CheckedListBox)dialog.Controls.Find("checkedListBox1", true)[0];
-                StatusStrip bar = (StatusStrip)dialog.Controls.Find("ultraStatusBar1", true)[0];
-                DataGridView grid = (DataGridView)dialog.Controls.Find("ultraGrid1", true)[0];
-                if (step == 0)
-                {
-                    listed = drives.Items.Count;
-                    drives.SetItemChecked(drives.Items.IndexOf(drives.Items.Cast<string>().First(d => d.StartsWith("/ "))), true);
-                    bar.Items["SearchButton"].PerformClick();
-                    step = 1;
-                }
-                else if (step == 1 && ((frmFindLibraryFolders)dialog).ResultsTable != null)
-                {
-                    DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["Path"].Value == library);
-                    grid.CurrentCell = row.Cells[0];
-                    bar.Items["OkButton"].PerformClick();
-                    step = 2;
-                }
-            };
             using (frmMain main = new frmMain())
             {
                 main.Show();
-                timer.Start();
-                main.FindLibraryMenuItem.PerformClick();
-                timer.Stop();
+                TestFiles.WithDialog<frmFindLibraryFolders>(() => main.FindLibraryMenuItem.PerformClick(), dialog =>
+                {
+                    CheckedListBox drives = TestFiles.Find<CheckedListBox>(dialog, "checkedListBox1");
+                    StatusStrip bar = TestFiles.Find<StatusStrip>(dialog, "ultraStatusBar1");
+                    DataGridView grid = TestFiles.Find<DataGridView>(dialog, "ultraGrid1");
+                    listed = drives.Items.Count;
+                    drives.SetItemChecked(drives.Items.IndexOf(drives.Items.Cast<string>().First(d => d.StartsWith("/ "))), true);
+                    bar.Items["SearchButton"].PerformClick();
+                    AudioTests.Pump(() => dialog.ResultsTable != null);
+                    grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["Path"].Value == library).Cells[0];
+                    bar.Items["OkButton"].PerformClick();
+                });
             }
             Directory.Delete(library, true);
             Assert.Equal(SearchNode.GetDrives().Count, listed);

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,6 +13,37 @@ namespace mTrax.Tests
     /// </summary>
     internal static class TestFiles
     {
+        /// <summary>
+        /// Runs open, which shows a dialog of type T modally, and act on that dialog once it is
+        /// open; a dialog still open 10 s later is closed.
+        /// </summary>
+        internal static void WithDialog<T>(Action open, Action<T> act) where T : Form
+        {
+            int ticks = 0;
+            bool acted = false;
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 100;
+                timer.Tick += delegate
+                {
+                    T dialog = Application.OpenForms.OfType<T>().FirstOrDefault();
+                    if (dialog != null && !acted)
+                    {
+                        acted = true;
+                        act(dialog);
+                    }
+                    if (dialog != null && ++ticks > 100) dialog.Close();
+                };
+                timer.Start();
+                open();
+            }
+        }
+
+        internal static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
         internal static string NewFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "mTraxTests", Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;

@@ -73,6 +73,7 @@ namespace mTrax.Tests
         public void AnEditedTagReachesTheFileOnClosingOnlyWhenOverwriteFilesIsSet()
         {
             string file = TaggedWav("a.wav", "Old");
+            Settings.Default.OverwriteFiles = false;
             frmTrackDocument document = OpenDocument();
             document.AddTracks(new[] { file });
             AppStartup.DataStore.Tracks[0]["Title"] = "Kept out";

@@ -25,6 +25,7 @@ namespace DravaLia.mTrax
         internal ToolStripMenuItem EqualizerMenuItem;
         internal ToolStripMenuItem TracksMenuItem;
         internal ToolStripMenuItem FindLibraryMenuItem;
+        internal ToolStripMenuItem PreferencesMenuItem;
 
         /// <summary>
         /// The extensions of the audio files the program plays.
@@ -109,6 +110,7 @@ namespace DravaLia.mTrax
             ToolStripMenuItem fileMenu = new ToolStripMenuItem("&File");
             TracksMenuItem = new ToolStripMenuItem("&Tracks");
             FindLibraryMenuItem = new ToolStripMenuItem("&Find library folders...");
+            PreferencesMenuItem = new ToolStripMenuItem("&Preferences...");
             ToolStripMenuItem playerMenu = new ToolStripMenuItem("&Player");
             MuteMenuItem = new ToolStripMenuItem("&Mute");
             EqualizerMenuItem = new ToolStripMenuItem("&Equalizer");
@@ -121,7 +123,14 @@ namespace DravaLia.mTrax
                 document.Show();
             };
             FindLibraryMenuItem.Click += delegate { FindLibraryFolders(); };
-            fileMenu.DropDownItems.AddRange(new ToolStripItem[] { TracksMenuItem, FindLibraryMenuItem });
+            PreferencesMenuItem.Click += delegate
+            {
+                using (frmPreferences preferences = new frmPreferences())
+                {
+                    preferences.ShowDialog(this);
+                }
+            };
+            fileMenu.DropDownItems.AddRange(new ToolStripItem[] { TracksMenuItem, FindLibraryMenuItem, PreferencesMenuItem });
             menuStrip.Items.Add(fileMenu);
 
             MuteMenuItem.Click += delegate

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Infragistics.Win;
@@ -8,6 +9,11 @@ using Infragistics.Win.UltraWinToolTip;
 using DravaLia.Common;
 using DravaLia.Win;
 using DravaLia.Common.Logging;
+using DravaLia.mTraxAudio;
+using FileSearch;
+using Infragistics.Win.UltraWinEditors;
+using SpinControls;
+using Startup;
 
 namespace DravaLia.mTrax
 {
@@ -15,6 +21,7 @@ namespace DravaLia.mTrax
 	{
 		public frmPreferences()
 		{
+			InitializeComponent();
 		}
 
 		/// <summary>
@@ -65,39 +72,76 @@ namespace DravaLia.mTrax
 		/// </summary>
 		private void frmPreferences_Load(object b, EventArgs c)
 		{
+		    LoadSettings();
 		}
 
 		private void btnOK_Click(object b, EventArgs c)
 		{
+		    if (btnApply.Enabled)
+		    {
+		    	btnApply_Click(b, c);
+		    }
+		    DialogResult = DialogResult.OK;
+		    Close();
 		}
 
 		private void btnCancel_Click(object b, EventArgs c)
 		{
+		    DialogResult = DialogResult.Cancel;
+		    Close();
 		}
 
 		private void btnApply_Click(object b, EventArgs c)
 		{
+		    Properties.Settings.Default.OverwriteFiles = optOption1.CheckedIndex == 0;
+		    Properties.Settings.Default.CurrentCulture = (string)cboOption1.SelectedItem;
+		    Properties.Settings.Default.Save();
+		    string profile = (string)optOption2.SelectedItem;
+		    TimeStretchProfileManager.CurrentProfile = TimeStretchProfileManager.TimeStretchProfiles[profile];
+		    SearchNode.IncludeHidden = optOption3.CheckedIndex == 0;
+		    SearchNode.MaxDepth = int.Parse((string)optOption4.SelectedItem);
+		    AppStartup.DataStore.Settings.MaxBackupFiles = cboOption2.SelectedIndex + 1;
+		    AppStartup.DataStore.Settings.TimeStretchProfile = profile;
+		    AppStartup.DataStore.Settings.IncludeHidden = SearchNode.IncludeHidden;
+		    AppStartup.DataStore.Settings.SearchDepth = SearchNode.MaxDepth;
+		    AppStartup.DataStore.Update();
+		    SetModified(false);
 		}
 
 		private void OnOptionChanged(object b, EventArgs c)
 		{
+		    SetModified(true);
 		}
 
 		private UltraToolTipInfo CreateToolTip(Control b, string c)
 		{
-		    return null;
+		    UltraToolTipInfo info = new UltraToolTipInfo();
+		    info.ToolTipTitle = b.Text;
+		    info.ToolTipText = c;
+		    return info;
 		}
 
 		private void SetModified(bool b)
 		{
+		    btnApply.Enabled = b;
 		}
 
 		private void SetToolTip(Control b, string c, string e)
 		{
+		    UltraToolTipInfo info = CreateToolTip(b, e);
+		    info.ToolTipTitle = c;
+		    toolTipManager.SetUltraToolTip(b, info);
 		}
 
 		private void LoadSettings()
 		{
+		    optOption1.CheckedIndex = Properties.Settings.Default.OverwriteFiles ? 0 : 1;
+		    cboOption1.SelectedItem = Properties.Settings.Default.CurrentCulture;
+		    cboOption2.SelectedIndex = SpinButtonHelper.Clamp(AppStartup.DataStore.Settings.MaxBackupFiles, 1, 10) - 1;
+		    optOption2.SelectedItem = TimeStretchProfileManager.CurrentProfile.Name;
+		    optOption3.CheckedIndex = SearchNode.IncludeHidden ? 0 : 1;
+		    optOption4.SelectedItem = SearchNode.MaxDepth.ToString();
+		    SetModified(false);
 		}
 
 		/// <summary>
@@ -105,6 +149,7 @@ namespace DravaLia.mTrax
 		/// </summary>
 		private void OnMouseEnterElement(object b, UIElementEventArgs c)
 		{
+		    toolTipManager.ShowToolTip((Control)b);
 		}
 
 		/// <summary>
@@ -113,6 +158,14 @@ namespace DravaLia.mTrax
 		/// </summary>
 		private void OnHelpRequested(object b, HelpEventArgs c)
 		{
+		    // The option controls' tooltips are on their group boxes.
+		    Control control = ActiveControl;
+		    while (control != null && !(control is UltraGroupBox))
+		    {
+		    	control = control.Parent;
+		    }
+		    toolTipManager.ShowToolTip(control ?? this);
+		    c.Handled = true;
 		}
 
 	    /// <summary>
@@ -121,10 +174,118 @@ namespace DravaLia.mTrax
 	    /// </summary>
 	    protected override void Dispose(bool disposing)
 	    {
+	        if (disposing && components != null)
+	        {
+	        	components.Dispose();
+	        }
+	        base.Dispose(disposing);
 	    }
+
+
+		private UltraOptionSet NewOptions(string name, params string[] items)
+		{
+			UltraOptionSet options = new UltraOptionSet();
+			options.Name = name;
+			options.Items.AddRange(items);
+			options.SetBounds(12, 20, 180, 60);
+			options.ValueChanged += new EventHandler(OnOptionChanged);
+			return options;
+		}
+
+		private UltraComboEditor NewCombo(string name, params string[] items)
+		{
+			UltraComboEditor combo = new UltraComboEditor();
+			combo.Name = name;
+			combo.Items.AddRange(items);
+			combo.SetBounds(12, 24, 180, 24);
+			combo.SelectedIndexChanged += new EventHandler(OnOptionChanged);
+			return combo;
+		}
+
+		private UltraGroupBox NewGroup(string name, string text, Control option, int row)
+		{
+			UltraGroupBox group = new UltraGroupBox();
+			group.Name = name;
+			group.Text = text;
+			group.SetBounds(8, 8 + row * 92, 420, 86);
+			group.Controls.Add(option);
+			group.MouseEnterElement += new UIElementEventHandler(OnMouseEnterElement);
+			return group;
+		}
 
 	    private void InitializeComponent()
 	    {
+	        components = new Container();
+	        toolTipManager = new UltraToolTipManager(components);
+	        tabPreferences = new UltraTabControl();
+	        tabPage1 = new UltraTabPageControl();
+	        tabPage2 = new UltraTabPageControl();
+	        tabPage3 = new UltraTabPageControl();
+	        tabSharedControlsPage = new UltraTabSharedControlsPage();
+	        btnOK = new UltraButton();
+	        btnCancel = new UltraButton();
+	        btnApply = new UltraButton();
+	        optOption1 = NewOptions("optOption1", "Yes", "No");
+	        cboOption1 = NewCombo("cboOption1", "", "en-US", "en-GB", "de-DE", "fr-FR", "es-ES", "it-IT", "nl-NL");
+	        cboOption2 = NewCombo("cboOption2", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10");
+	        optOption2 = NewOptions("optOption2", new List<string>(TimeStretchProfileManager.TimeStretchProfiles.Keys).ToArray());
+	        optOption3 = NewOptions("optOption3", "Yes", "No");
+	        optOption4 = NewOptions("optOption4", "5", "10", "20");
+	        grpOption1 = NewGroup("grpOption1", "Overwrite files", optOption1, 0);
+	        grpOption2 = NewGroup("grpOption2", "Culture", cboOption1, 1);
+	        grpOption3 = NewGroup("grpOption3", "Backups kept", cboOption2, 2);
+	        grpOption4 = NewGroup("grpOption4", "Time-stretch profile", optOption2, 0);
+	        grpOption5 = NewGroup("grpOption5", "Include hidden folders", optOption3, 0);
+	        grpOption6 = NewGroup("grpOption6", "Search depth", optOption4, 1);
+	        SuspendLayout();
+
+	        tabPage1.Text = "General";
+	        tabPage1.Controls.AddRange(new Control[] { grpOption1, grpOption2, grpOption3 });
+	        tabPage2.Text = "Playback";
+	        tabPage2.Controls.Add(grpOption4);
+	        tabPage3.Text = "Library search";
+	        tabPage3.Controls.AddRange(new Control[] { grpOption5, grpOption6 });
+	        tabPreferences.Name = "tabPreferences";
+	        tabPreferences.Dock = DockStyle.Fill;
+	        tabPreferences.TabPages.AddRange(new TabPage[] { tabPage1, tabPage2, tabPage3 });
+
+	        btnOK.Name = "btnOK";
+	        btnOK.Text = "OK";
+	        btnOK.SetBounds(180, 8, 80, 26);
+	        btnOK.Click += new EventHandler(btnOK_Click);
+	        btnCancel.Name = "btnCancel";
+	        btnCancel.Text = "Cancel";
+	        btnCancel.SetBounds(268, 8, 80, 26);
+	        btnCancel.Click += new EventHandler(btnCancel_Click);
+	        btnApply.Name = "btnApply";
+	        btnApply.Text = "Apply";
+	        btnApply.SetBounds(356, 8, 80, 26);
+	        btnApply.Click += new EventHandler(btnApply_Click);
+	        tabSharedControlsPage.Dock = DockStyle.Bottom;
+	        tabSharedControlsPage.Height = 42;
+	        tabSharedControlsPage.Controls.AddRange(new Control[] { btnOK, btnCancel, btnApply });
+
+	        SetToolTip(grpOption1, "Overwrite files", "Whether tags edited in a track list are written back to their files.");
+	        SetToolTip(grpOption2, "Culture", "The language and formats used from the next start on; empty is the system's.");
+	        SetToolTip(grpOption3, "Backups kept", "How many backups of the library the program keeps.");
+	        SetToolTip(grpOption4, "Time-stretch profile", "The tempo settings the player's next track uses.");
+	        SetToolTip(grpOption5, "Include hidden folders", "Whether the library folder search looks into hidden folders.");
+	        SetToolTip(grpOption6, "Search depth", "How many folders deep the library folder search goes.");
+	        cboOption1.SpinButtonClick += new SpinButtonClickEventHandler(SpinButtonHelper.OnSpinClick);
+	        cboOption2.SpinButtonClick += new SpinButtonClickEventHandler(SpinButtonHelper.OnSpinClick);
+
+	        Controls.Add(tabPreferences);
+	        Controls.Add(tabSharedControlsPage);
+	        AcceptButton = btnOK;
+	        CancelButton = btnCancel;
+	        ClientSize = new System.Drawing.Size(448, 320);
+	        FormBorderStyle = FormBorderStyle.FixedDialog;
+	        Name = "frmPreferences";
+	        Text = "Preferences";
+	        StartPosition = FormStartPosition.CenterParent;
+	        Load += new EventHandler(frmPreferences_Load);
+	        HelpRequested += new HelpEventHandler(OnHelpRequested);
+	        ResumeLayout(false);
 	    }
 	}
 }

@@ -118,6 +118,9 @@ namespace DravaLia.mTrax.Data
             public SettingsDataTable() : base("Settings")
             {
                 Columns.Add("MaxBackupFiles", typeof(int)).DefaultValue = 5;
+                Columns.Add("TimeStretchProfile", typeof(string)).DefaultValue = "Default";
+                Columns.Add("IncludeHidden", typeof(bool)).DefaultValue = false;
+                Columns.Add("SearchDepth", typeof(int)).DefaultValue = 10;
             }
 
             protected override Type GetRowType()
@@ -141,6 +144,33 @@ namespace DravaLia.mTrax.Data
             {
                 get { return (int)this["MaxBackupFiles"]; }
                 set { this["MaxBackupFiles"] = value; }
+            }
+
+            /// <summary>
+            /// The name of the time-stretch profile the player's streams use.
+            /// </summary>
+            public string TimeStretchProfile
+            {
+                get { return (string)this["TimeStretchProfile"]; }
+                set { this["TimeStretchProfile"] = value; }
+            }
+
+            /// <summary>
+            /// Whether the library folder search looks into hidden folders.
+            /// </summary>
+            public bool IncludeHidden
+            {
+                get { return (bool)this["IncludeHidden"]; }
+                set { this["IncludeHidden"] = value; }
+            }
+
+            /// <summary>
+            /// How many folders deep the library folder search goes.
+            /// </summary>
+            public int SearchDepth
+            {
+                get { return (int)this["SearchDepth"]; }
+                set { this["SearchDepth"] = value; }
             }
         }
     }
