@@ -237,6 +237,11 @@ namespace ButtonPanels
             tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 64F));
             tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
             tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 84F));
+            tableLayoutPanel1.RowCount = 10;
+            for (int row = 0; row < 10; row++)
+            {
+                tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 10F));
+            }
             tableLayoutPanel1.Dock = DockStyle.Fill;
             tableLayoutPanel1.Name = "tableLayoutPanel1";
             string[] presetNames = { "Flat", "Rock", "Pop", "Jazz", "Classical", "Dance", "Bass", "Treble", "Vocal", "Soft" };
