@@ -39,6 +39,7 @@ namespace mTrax.Tests
                 AppStartup.DataStore.Backup.PurgeBackups(AppStartup.DataStore.Settings.MaxBackupFiles);
             }
             AppStartup.Log.Dispose();
+            AppStartup.Log = null;
             AppStartup.MainForm.Dispose();
 
             Assert.Equal(2, Directory.GetFiles(Path.Combine(folder, "Backup")).Length);
