@@ -91,6 +91,8 @@ namespace Un4seen.Bass
         internal readonly List<DSPPROC> Dsps = new List<DSPPROC>();
         internal readonly Dictionary<int, Dictionary<int, float>> Fx = new Dictionary<int, Dictionary<int, float>>();
         internal Timer Recorder;
+        // Set while a position sync runs, so that the calls it makes do not move the channel on.
+        internal bool InSync;
 
         internal int BlockAlign { get { return Chans * Bits / 8; } }
 
@@ -155,7 +157,7 @@ namespace Un4seen.Bass
         private static void Advance(Channel c)
         {
             double now = clock.Elapsed.TotalSeconds;
-            if (c.State != BASSActive.BASS_ACTIVE_PLAYING)
+            if (c.State != BASSActive.BASS_ACTIVE_PLAYING || c.InSync)
             {
                 c.Clock = now;
                 return;
@@ -170,7 +172,9 @@ namespace Un4seen.Bass
                 if (from < s.Value.Key && s.Value.Key <= Math.Min(to, c.Length))
                 {
                     c.Pos = s.Value.Key;
+                    c.InSync = true;
                     s.Value.Value(s.Key, c.Handle, 0, IntPtr.Zero);
+                    c.InSync = false;
                     if (c.Pos != s.Value.Key)
                     {
                         return;

@@ -209,16 +209,15 @@ namespace Infragistics.Win.UltraWinToolTip
         public void SetUltraToolTip(Control control, UltraToolTipInfo info)
         {
             infos[control] = info;
-            SetToolTip(control, info.ToolTipText);
         }
 
         public void ShowToolTip(Control control)
         {
             UltraToolTipInfo info = GetUltraToolTip(control);
-            SetToolTip(control, info.ToolTipText);
             ToolTipTitle = info.ToolTipTitle ?? "";
             shownOn = control;
-            Show(info.ToolTipText ?? "", control, 0, control.Height);
+            // Shown for its usual time; a control given to SetToolTip would have Mono hide it at once.
+            Show(info.ToolTipText ?? "", control, 0, control.Height, AutoPopDelay);
         }
 
         public void HideToolTip()

@@ -149,19 +149,24 @@ namespace mTrax.Tests
         }
 
         [Fact]
-        public void RecordsWhilePlayingIntoAWavFile()
+        public void RecordsWhilePlayingIntoAWavFileUntilTheNextPlay()
         {
             List<bool> recording = new List<bool>();
             player.RecStatusChanged += recording.Add;
             player.RecordWhilePlaying = true;
+            player.RecordingFileName = folder + "first.wav";
+            PlayTone(5);
             player.RecordingFileName = folder + "take.wav";
             PlayTone(0.5);
-            Assert.True(Pump(() => recording.Count == 2));
-            Assert.Equal(new[] { true, false }, recording);
-            byte[] wav = File.ReadAllBytes(player.RecordingFileName);
-            Assert.Equal(44100, BitConverter.ToInt32(wav, 24));
-            Assert.Equal(wav.Length - 44, BitConverter.ToInt32(wav, 40));
-            Assert.True(wav.Length > 44100);
+            Assert.True(Pump(() => recording.Count == 4));
+            Assert.Equal(new[] { true, false, true, false }, recording);
+            foreach (string file in new[] { folder + "first.wav", player.RecordingFileName })
+            {
+                byte[] wav = File.ReadAllBytes(file);
+                Assert.Equal(44100, BitConverter.ToInt32(wav, 24));
+                Assert.Equal(wav.Length - 44, BitConverter.ToInt32(wav, 40));
+            }
+            Assert.True(new FileInfo(player.RecordingFileName).Length > 44100);
         }
 
         [Fact]

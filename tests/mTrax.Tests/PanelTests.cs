@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 using DravaLia.mTrax;
 using DravaLia.mTraxAudio;
@@ -36,6 +37,8 @@ namespace mTrax.Tests
             main.Navigation.EjectButton.PerformClick();
             Assert.Null(main.Player.FileName);
             Assert.False(main.Navigation.PlayButton.Enabled);
+            Assert.Equal("00:00", main.Player.TimeElaspedString);
+            Assert.Equal(0f, main.Player.TimeRemaining);
         }
 
         [Fact]
@@ -62,16 +65,17 @@ namespace mTrax.Tests
         }
 
         [Fact]
-        public void RepeatLoopsAndRecordModeRecords()
+        public void LoopRepeatsTheTrackUntilRepeatOffAndRecordModeRecords()
         {
+            main.Player.FileName = TestFiles.WriteWav(TestFiles.NewFolder() + "short.wav", 0.3);
             main.Navigation.RepeatOptions.CheckedIndex = 1;
             main.Navigation.ModeOptions.CheckedIndex = 1;
             Assert.True(main.Player.RecordWhilePlaying);
-            main.Player.EndPosition = 0.2f;
             main.Navigation.PlayButton.PerformClick();
-            Assert.False(AudioTests.Pump(() => main.Player.Position > 0.25f));
+            Thread.Sleep(700);
+            Assert.Equal(AudioStatusType.Playing, main.Player.Status);
             main.Navigation.RepeatOptions.CheckedIndex = 0;
-            Assert.True(AudioTests.Pump(() => main.Player.Position > 0.25f));
+            Assert.True(AudioTests.Pump(() => main.Player.Status == AudioStatusType.Stopped));
         }
 
         [Fact]

@@ -40,7 +40,15 @@ namespace DravaLia.mTrax
             Player.RecordingFileName = Path.Combine(AppStartup.CommonDataFolder, "Recording.wav");
             Player.PositionChanged += delegate { Navigation.RefreshState(); };
             Player.TrackEnd += delegate { Navigation.RefreshState(); };
+            Player.AudioError += ShowAudioError;
+            Device.AudioError += ShowAudioError;
             Navigation.Player = Player;
+        }
+
+        // The player's and the device's errors reach the user.
+        private void ShowAudioError(string message)
+        {
+            MessageBox.Show(this, message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         private void frmMain_Load(object sender, EventArgs e)

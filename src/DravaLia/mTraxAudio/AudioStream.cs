@@ -228,7 +228,7 @@ namespace DravaLia.mTraxAudio
         // This returns the Position of the current playback.
         public float Position
         {
-            get { return (float)xxxB2S((int)Bass.BASS_ChannelGetPosition(streamEQ)); }
+            get { return streamEQ == 0 ? 0 : (float)xxxB2S((int)Bass.BASS_ChannelGetPosition(streamEQ)); }
             set
             {
                 Bass.BASS_ChannelSetPosition(streamEQ, (double)value);
@@ -671,7 +671,7 @@ namespace DravaLia.mTraxAudio
             OnRecStatusChanged(true);
             threadAudioRecording = new Thread(RecordThread);
             threadAudioRecording.IsBackground = true;
-            threadAudioRecording.Start();
+            threadAudioRecording.Start(streamEQ);
         }
 
         private bool RecordProc(int handle, IntPtr buffer, int length, IntPtr user)
@@ -696,6 +696,11 @@ namespace DravaLia.mTraxAudio
                 dspGain = null;
                 dspPan = null;
             }
+            // The stream's recording ends with it, before another stream can record.
+            if (threadAudioRecording != null)
+            {
+                threadAudioRecording.Join();
+            }
         }
 
         // This function will ensure that recording of the user speech is done before playing back the song
@@ -704,14 +709,15 @@ namespace DravaLia.mTraxAudio
             RecordToFile(Path.GetFileName(RecordingFileName), Path.GetDirectoryName(Path.GetFullPath(RecordingFileName)));
         }
 
-        // This function records the audio: it waits for playback to end, then stops recording.
-        private void RecordThread()
+        // This function records the audio: it waits for its stream's playback to end or the
+        // stream to be released, then stops recording.
+        private void RecordThread(object stream)
         {
             do
             {
                 Thread.Sleep(50);
             }
-            while (Status != AudioStatusType.Stopped);
+            while (Bass.BASS_ChannelIsActive((int)stream) != BASSActive.BASS_ACTIVE_STOPPED);
             Bass.BASS_ChannelStop(recordHandle);
             Bass.BASS_RecordFree();
             waveWriter.Close();
