@@ -59,14 +59,22 @@ namespace mTrax.Tests
         }
 
         [Fact]
-        public void AddingAFileFillsItsRowFromItsTags()
+        public void AddingFilesFillsTheirRowsFromTheirTagsAndRefusesOneThatIsNotAudio()
         {
             frmTrackDocument document = OpenDocument();
-            document.AddTracks(new[] { TaggedWav("a.wav", "First song") });
+            Assert.True(main.Controls.OfType<MdiClient>().Single().ClientRectangle.Contains(document.Bounds));
+            ToolStripItem count = ((StatusStrip)document.Controls.Find("ultraStatusBar1", false)[0]).Items["CountPanel"];
+            document.AddTracks(new[] { TaggedWav("a.wav", "First song"), TestFiles.WriteWav(folder + "plain.wav", 1) });
             mTraxData.TracksRow row = AppStartup.DataStore.Tracks[0];
             Assert.Equal("First song", row["Title"]);
             Assert.Equal(folder + "a.wav", row.FilePath);
-            Assert.Equal("1 tracks", ((StatusStrip)document.Controls.Find("ultraStatusBar1", false)[0]).Items["CountPanel"].Text);
+            Assert.Equal("", AppStartup.DataStore.Tracks[1]["Artist"]);
+            Assert.Equal("2 tracks", count.Text);
+
+            File.WriteAllText(folder + "bad.mp3", "not audio");
+            document.AddTracks(new[] { folder + "bad.mp3" });
+            Assert.Equal(2, AppStartup.DataStore.Tracks.Rows.Count);
+            Assert.StartsWith("2 tracks. MPEG", count.Text);
         }
 
         [Fact]

@@ -100,17 +100,27 @@ namespace DravaLia.mTrax
 
         /// <summary>
         /// Adds a Tracks row for each file, its tags read from the file, and saves the data store.
+        /// A file whose tags cannot be read is not added, and its message stays in the status bar.
         /// </summary>
         internal void AddTracks(string[] fileNames)
         {
             TrackTagWriter writer = new TrackTagWriter();
-            writer.AudioError += delegate(string message) { ultraStatusBar1.Items["CountPanel"].Text = message; };
+            string error = null;
+            writer.AudioError += delegate(string message) { error = message; };
             foreach (string fileName in fileNames)
             {
-                writer.IsTagValid(trackData.Tracks.AddTracksRow(fileName));
+                mTraxData.TracksRow row = trackData.Tracks.AddTracksRow(fileName);
+                if (!writer.IsTagValid(row))
+                {
+                    trackData.Tracks.Rows.Remove(row);
+                }
             }
             trackData.Update();
             RefreshTracks();
+            if (error != null)
+            {
+                ultraStatusBar1.Items["CountPanel"].Text += ". " + error;
+            }
         }
 
         #endregion
@@ -238,7 +248,7 @@ namespace DravaLia.mTrax
             Controls.Add(ultraGrid1);
             Controls.Add(checkedListBox1);
             Controls.Add(ultraStatusBar1);
-            ClientSize = new System.Drawing.Size(640, 400);
+            ClientSize = new System.Drawing.Size(560, 370);
             Name = "frmTrackDocument";
             Text = "Tracks";
             Load += new EventHandler(frmTrackDocument_Load);

@@ -60,8 +60,9 @@ namespace DravaLia.mTraxAudio
             {
                 if (mFile != null)
                 {
-                    // Album, Artist, Title and Genre are trimmed; Comment is returned as stored.
-                    return mFile.Tag.Album.Trim();
+                    // Album, Artist, Title and Genre are trimmed, a missing one read as ""; Comment
+                    // is returned as stored.
+                    return (mFile.Tag.Album ?? "").Trim();
                 }
                 else
                 {
@@ -91,7 +92,7 @@ namespace DravaLia.mTraxAudio
                 {
                     // All performers joined into one string; the setter replaces them all with a
                     // single entry.
-                    return mFile.Tag.JoinedPerformers.Trim();
+                    return (mFile.Tag.JoinedPerformers ?? "").Trim();
                 }
                 else
                 {
@@ -335,7 +336,7 @@ namespace DravaLia.mTraxAudio
             {
                 if (mFile != null)
                 {
-                    return mFile.Tag.Title.Trim();
+                    return (mFile.Tag.Title ?? "").Trim();
                 }
                 else
                 {
