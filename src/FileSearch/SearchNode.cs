@@ -90,8 +90,8 @@ namespace FileSearch
 	    private List<SearchNode> childNodes;
 
 	    /// <summary>
-	    /// This list and nodeCount are static, so they span every search in the process, not one
-	    /// tree.
+	    /// This list and nodeCount are static: StartSearch clears them, so they hold the nodes of
+	    /// the last search.
 	    /// </summary>
 	    private static List<SearchNode> allNodes = new List<SearchNode>();
 
@@ -167,7 +167,7 @@ namespace FileSearch
 	    }
 
 	    // Counts node's files and walks its folders down to MaxDepth, passing over hidden ones
-	    // unless IncludeHidden is set and those that cannot be read.
+	    // unless IncludeHidden is set, links and those that cannot be read.
 	    private void Walk(SearchNode node, int depth)
 	    {
 	        SetNextNode(node);
@@ -183,7 +183,7 @@ namespace FileSearch
 	            }
 	            foreach (DirectoryInfo folder in new DirectoryInfo(node.path).GetDirectories())
 	            {
-	                if (IncludeHidden || (folder.Attributes & FileAttributes.Hidden) == 0)
+	                if ((IncludeHidden || (folder.Attributes & FileAttributes.Hidden) == 0) && (folder.Attributes & FileAttributes.ReparsePoint) == 0)
 	                {
 	                    SearchNode child = new SearchNode(node, folder.FullName, folder.Name);
 	                    node.AddChild(child);

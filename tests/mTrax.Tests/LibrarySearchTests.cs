@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -61,10 +62,11 @@ namespace mTrax.Tests
         }
 
         [Fact]
-        public void HonoursMaxDepthAndIncludeHidden()
+        public void HonoursMaxDepthAndIncludeHiddenAndPassesOverLinks()
         {
             string deep = MakeFolder("a/b/c", 3, 0);
             string hidden = MakeFolder(".hidden", 3, 0);
+            Process.Start("ln", "-s " + deep + " " + folder + "link").WaitForExit();
             SearchNode.MaxDepth = 2;
             Assert.Empty(Search().Rows);
             SearchNode.MaxDepth = 3;
@@ -83,6 +85,20 @@ namespace mTrax.Tests
             Assert.Equal(new[] { second }, Paths(Search()));
         }
 
+        // Opens the search dialog from the main window's File menu and checks the root drive.
+        private static void WithSearchDialog(Action<frmFindLibraryFolders, StatusStrip> act)
+        {
+            frmMain main = new frmMain();
+            main.Show();
+            TestFiles.WithDialog<frmFindLibraryFolders>(() => main.FindLibraryMenuItem.PerformClick(), dialog =>
+            {
+                CheckedListBox drives = TestFiles.Find<CheckedListBox>(dialog, "checkedListBox1");
+                drives.SetItemChecked(drives.Items.IndexOf(drives.Items.Cast<string>().First(d => d.StartsWith("/ "))), true);
+                act(dialog, TestFiles.Find<StatusStrip>(dialog, "ultraStatusBar1"));
+            });
+            main.Close();
+        }
+
         [Fact]
         public void TheDialogListsTheDrivesAndItsOkResultReachesLibraryPath()
         {
@@ -92,25 +108,38 @@ namespace mTrax.Tests
             File.WriteAllText(Path.Combine(library, "song.wav"), "");
             SearchNode.MaxDepth = 1;
             int listed = -1;
-            using (frmMain main = new frmMain())
+            WithSearchDialog((dialog, bar) =>
             {
-                main.Show();
-                TestFiles.WithDialog<frmFindLibraryFolders>(() => main.FindLibraryMenuItem.PerformClick(), dialog =>
-                {
-                    CheckedListBox drives = TestFiles.Find<CheckedListBox>(dialog, "checkedListBox1");
-                    StatusStrip bar = TestFiles.Find<StatusStrip>(dialog, "ultraStatusBar1");
-                    DataGridView grid = TestFiles.Find<DataGridView>(dialog, "ultraGrid1");
-                    listed = drives.Items.Count;
-                    drives.SetItemChecked(drives.Items.IndexOf(drives.Items.Cast<string>().First(d => d.StartsWith("/ "))), true);
-                    bar.Items["SearchButton"].PerformClick();
-                    AudioTests.Pump(() => dialog.ResultsTable != null);
-                    grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["Path"].Value == library).Cells[0];
-                    bar.Items["OkButton"].PerformClick();
-                });
-            }
+                DataGridView grid = TestFiles.Find<DataGridView>(dialog, "ultraGrid1");
+                listed = TestFiles.Find<CheckedListBox>(dialog, "checkedListBox1").Items.Count;
+                bar.Items["SearchButton"].PerformClick();
+                AudioTests.Pump(() => dialog.ResultsTable != null);
+                grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["Path"].Value == library).Cells[0];
+                bar.Items["OkButton"].PerformClick();
+            });
             Directory.Delete(library, true);
             Assert.Equal(SearchNode.GetDrives().Count, listed);
             Assert.Equal(library, Settings.Default.LibraryPath);
+        }
+
+        [Fact]
+        public void ASearchKeepsSearchDisabledAndEndsHarmlesslyAfterItsDialogCloses()
+        {
+            SearchNode.MaxDepth = 5;
+            bool searchEnabled = true, completed = false;
+            // Called after the dialog's own handler, so only when that one does not throw.
+            EventHandler handler = delegate { completed = true; };
+            WithSearchDialog((dialog, bar) =>
+            {
+                bar.Items["SearchButton"].PerformClick();
+                SearchNode.SearchCompleted += handler;
+                TestFiles.Find<TabControl>(dialog, "ultraTabControl1").SelectedIndex = 0;
+                searchEnabled = bar.Items["SearchButton"].Enabled;
+                bar.Items["CancelButton"].PerformClick();
+            });
+            Assert.True(AudioTests.Pump(() => completed));
+            SearchNode.SearchCompleted -= handler;
+            Assert.False(searchEnabled);
         }
     }
 }

@@ -32,6 +32,8 @@ namespace DravaLia.mTrax
         private Infragistics.Win.UltraWinTabControl.UltraTabSharedControlsPage ultraTabSharedControlsPage1;
         private Infragistics.Win.UltraWinTabControl.UltraTabControl ultraTabControl1;
         private System.Windows.Forms.Timer progressTimer;
+        // Shows a search's results; the dialog stops listening when it closes.
+        private EventHandler searchCompleted;
 
         /// <summary>
         /// The path of the result row the user picked, or null.
@@ -104,10 +106,11 @@ namespace DravaLia.mTrax
                 selected.Add(drives[index]);
             }
             searchRoot = new SearchNode(audioFilesExtensions, selected);
-            EventHandler completed = null;
-            completed = delegate
+            ultraLabel1.Text = "";
+            ultraLabel2.Text = "";
+            searchCompleted = delegate
             {
-                SearchNode.SearchCompleted -= completed;
+                SearchNode.SearchCompleted -= searchCompleted;
                 BeginInvoke((System.Windows.Forms.MethodInvoker)delegate
                 {
                     progressTimer.Stop();
@@ -117,7 +120,7 @@ namespace DravaLia.mTrax
                     ultraTabControl1.SelectedTab = ultraTabPageControl3;
                 });
             };
-            SearchNode.SearchCompleted += completed;
+            SearchNode.SearchCompleted += searchCompleted;
             progressBarUpdates.Style = System.Windows.Forms.ProgressBarStyle.Marquee;
             progressTimer.Start();
             Thread thread = new Thread(searchRoot.StartSearch);
@@ -146,7 +149,8 @@ namespace DravaLia.mTrax
 
         private void ultraTabControl1_ActiveTabChanged(object sender, Infragistics.Win.UltraWinTabControl.ActiveTabChangedEventArgs e)
         {
-            ultraStatusBar1.Items["SearchButton"].Enabled = ultraTabControl1.SelectedTab == ultraTabPageControl1;
+            // The progress timer runs while a search does.
+            ultraStatusBar1.Items["SearchButton"].Enabled = ultraTabControl1.SelectedTab == ultraTabPageControl1 && !progressTimer.Enabled;
             ultraStatusBar1.Items["OkButton"].Enabled = ultraTabControl1.SelectedTab == ultraTabPageControl3;
         }
 
@@ -240,6 +244,7 @@ namespace DravaLia.mTrax
             StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             Load += new EventHandler(frmFindLibraryFolders_Load);
             Shown += new EventHandler(frmFindLibraryFolders_Shown);
+            FormClosed += delegate { SearchNode.SearchCompleted -= searchCompleted; };
             HelpRequested += new System.Windows.Forms.HelpEventHandler(frmFindLibraryFolders_HelpRequested);
             ResumeLayout(false);
             PerformLayout();
