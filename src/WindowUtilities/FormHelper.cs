@@ -54,7 +54,8 @@ namespace WindowUtilities
             while (sDir == "")
             {
                 dialog.Description = "Select a directory";
-                if (dialog.ShowDialog() == DialogResult.OK && dialog.SelectedPath != null)
+                DialogResult result = dialog.ShowDialog();
+                if (result == DialogResult.OK && !string.IsNullOrEmpty(dialog.SelectedPath))
                 {
                     sDir = dialog.SelectedPath;
                     DirectoryInfo dirInfo = new DirectoryInfo(sDir);
@@ -63,7 +64,7 @@ namespace WindowUtilities
                      dirInfo.Create();
                      }
                 }
-                else
+                else if (result != DialogResult.OK)
                 {
                     return null;
 

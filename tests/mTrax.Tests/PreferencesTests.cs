@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using DravaLia.mTrax;
 using DravaLia.mTrax.Data;
@@ -87,6 +88,20 @@ namespace mTrax.Tests
             Assert.Equal(new[] { false, true, false }, applyEnabled);
             Assert.True(SearchNode.IncludeHidden);
             Assert.False(Settings.Default.OverwriteFiles);
+        }
+
+        [Fact]
+        public void EveryGroupShowsWholeOnItsTab()
+        {
+            List<string> cut = new List<string>();
+            WithPreferences(dialog =>
+            {
+                foreach (TabPage page in TestFiles.Find<TabControl>(dialog, "tabPreferences").TabPages)
+                    foreach (Control group in page.Controls)
+                        if (!page.ClientRectangle.Contains(group.Bounds)) cut.Add(group.Text);
+                dialog.Close();
+            });
+            Assert.Empty(cut);
         }
 
         [Fact]

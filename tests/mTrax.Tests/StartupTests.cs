@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -50,16 +51,30 @@ namespace mTrax.Tests
         }
 
         [Fact]
-        public void SecondInstanceOfTheSameNameIsNotSingle()
+        public void ALaunchWhileAnotherProcessRunsIsNotSingleAndOneAfterItIs()
         {
-            using (SingleProgramInstance first = new SingleProgramInstance(Assembly.GetExecutingAssembly(), "tests_pipe"))
-            using (SingleProgramInstance second = new SingleProgramInstance(Assembly.GetExecutingAssembly(), "tests_pipe"))
+            // The other process holds an instance of the same name until its input closes.
+            Assembly assembly = typeof(SingleProgramInstance).Assembly;
+            string code = "var s = new DravaLia.Win.SingleProgramInstance(typeof(DravaLia.Win.SingleProgramInstance).Assembly, \"tests_pipe\");"
+                + " Console.WriteLine(s.IsSingleInstance); Console.ReadLine(); s.Dispose();";
+            ProcessStartInfo start = new ProcessStartInfo("csharp", "-r:" + assembly.Location + " -e '" + code + "'")
             {
-                Assert.True(first.IsSingleInstance);
-                Assert.False(second.IsSingleInstance);
-                second.RaiseOtherProcess();
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true
+            };
+            using (Process other = Process.Start(start))
+            {
+                Assert.Equal("True", other.StandardOutput.ReadLine());
+                using (SingleProgramInstance second = new SingleProgramInstance(assembly, "tests_pipe"))
+                {
+                    Assert.False(second.IsSingleInstance);
+                    second.RaiseOtherProcess();
+                }
+                other.StandardInput.Close();
+                other.WaitForExit();
             }
-            using (SingleProgramInstance next = new SingleProgramInstance(Assembly.GetExecutingAssembly(), "tests_pipe"))
+            using (SingleProgramInstance next = new SingleProgramInstance(assembly, "tests_pipe"))
             {
                 Assert.True(next.IsSingleInstance);
             }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Pipes;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace DravaLia.Win
@@ -14,10 +15,26 @@ namespace DravaLia.Win
     {
         private readonly string pipeName;
         private NamedPipeServerStream server;
+        // Set by Dispose, whose own connection then ends the wait for a connection.
+        private volatile bool closing;
+        private readonly ManualResetEvent waitEnded = new ManualResetEvent(false);
 
         public SingleProgramInstance(Assembly assembly, string pipeName)
         {
             this.pipeName = assembly.GetName().Name + "." + pipeName;
+            // A running copy, in this process or another, answers on its pipe. Under Mono a second
+            // server of the same name does not fail, so the pipe is tried as a client first.
+            using (NamedPipeClientStream client = new NamedPipeClientStream(".", this.pipeName, PipeDirection.Out))
+            {
+                try
+                {
+                    client.Connect(100);
+                    return;
+                }
+                catch (TimeoutException)
+                {
+                }
+            }
             try
             {
                 server = new NamedPipeServerStream(this.pipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
@@ -47,6 +64,10 @@ namespace DravaLia.Win
         {
             if (server != null)
             {
+                // Disposing the server while it waits for a connection can crash Mono.
+                closing = true;
+                RaiseOtherProcess();
+                waitEnded.WaitOne();
                 server.Dispose();
             }
         }
@@ -59,6 +80,11 @@ namespace DravaLia.Win
                 server.EndWaitForConnection(result);
                 server.ReadByte();
                 server.Disconnect();
+                if (closing)
+                {
+                    waitEnded.Set();
+                    return;
+                }
                 if (Application.OpenForms.Count > 0)
                 {
                     Form mainForm = Application.OpenForms[0];

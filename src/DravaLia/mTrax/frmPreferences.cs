@@ -278,7 +278,7 @@ namespace DravaLia.mTrax
 	        Controls.Add(tabSharedControlsPage);
 	        AcceptButton = btnOK;
 	        CancelButton = btnCancel;
-	        ClientSize = new System.Drawing.Size(448, 320);
+	        ClientSize = new System.Drawing.Size(448, 360);
 	        FormBorderStyle = FormBorderStyle.FixedDialog;
 	        Name = "frmPreferences";
 	        Text = "Preferences";
