@@ -239,6 +239,30 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class UltraGridColumn : DataGridViewTextBoxColumn
     {
+        public UltraGridColumn()
+        {
+            Header = new ColumnHeader(this);
+        }
+
+        public ColumnHeader Header { get; private set; }
+    }
+
+    /// <summary>
+    /// A column's header; its caption is the column's header text.
+    /// </summary>
+    public class ColumnHeader
+    {
+        private readonly DataGridViewColumn column;
+
+        internal ColumnHeader(DataGridViewColumn column)
+        {
+            this.column = column;
+        }
+
+        public string Caption
+        {
+            get { return column.HeaderText; }
+        }
     }
 
     public class UltraGridRow

@@ -19,6 +19,7 @@ namespace GridColumns
         public GridColumnSettings(UltraGridColumn column)
         {
             this.column = column; 
+            this.caption = column.Header.Caption;
         }
         /// <summary>
         /// All four flags are bools, so passing them out of order still compiles. Keep the order
@@ -27,6 +28,7 @@ namespace GridColumns
         public GridColumnSettings(UltraGridColumn column, bool isVisible, bool isFilterable, bool isGroupable, bool isSortable)
         {
             this.column = column;
+            this.caption = column.Header.Caption;
             this.isVisible = isVisible;
             this.isFilterable = isFilterable;
             this.isGroupable = isGroupable;

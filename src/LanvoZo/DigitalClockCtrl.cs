@@ -29,6 +29,7 @@ namespace LanvoZo
         private int mCountDownCounter;
         private int mMinutesLeft;
         private char mAmPm;
+        private int mTicks;
         private ArrayList al = new ArrayList();
         /// <summary>
         /// Static, so every instance of the control shares it; each paint reassigns it to the
@@ -52,6 +53,11 @@ namespace LanvoZo
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+            }
+            if (disposing)
+            {
+                this.timer1.Dispose();
+                this.timer2.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -89,6 +95,8 @@ namespace LanvoZo
             this.mDigits[2] = digit3;
             this.mDigits[3] = digit4;
 
+            this.mAmPmDigit = new DigitSegment(new Rectangle(0x95, 1, 0x19, 50));
+            this.mModeDigit = new DigitSegment(new Rectangle(0xb7, 1, 0x19, 50));
 
             this.UpdateTime();
             this.DrawDigits(g);
@@ -126,12 +134,14 @@ namespace LanvoZo
                     else
                         this.mAmPm = 'P';
 
-                    // Only 13 to 23 are reduced, so 15 shows as 3, noon stays 12 and midnight
-                    // stays 0.
+                    // 13 to 23 are reduced, so 15 shows as 3, noon stays 12 and midnight shows as
+                    // 12.
                     if ((hour > 12) && (this.mClockDisplayFormat == ClockFormat.TwelveHrFormat))
                         hour -= 12;
+                    if ((hour == 0) && (this.mClockDisplayFormat == ClockFormat.TwelveHrFormat))
+                        hour = 12;
 
-                    this.mAlarmTime = Convert.ToDateTime(hour.ToString() + ":" + now.Minute.ToString());
+                    this.mHours = hour;
 
                     break;
 
@@ -155,10 +165,9 @@ namespace LanvoZo
                         this.mMinutesLeft = 0;
                     }
                     this.TimeLeft = (TimeSpan)(DateTime.Now - this.mCountDownTime);
-                    // Minutes is 0 for any span under a minute and ignores hours, so 45 seconds
-                    // left, or 1 hour 0 minutes 30 seconds left, already takes this branch. While
-                    // it is taken, CountDownDone is raised on every update.
-                    if (this.TimeLeft.Minutes >= 0)
+                    // Taken once the target is reached; while it is taken, CountDownDone is raised
+                    // on every update.
+                    if (this.TimeLeft >= TimeSpan.Zero)
                     {
                         this.TimeLeft = TimeSpan.Zero;
                         if (this.CountDownDone != null)
@@ -182,7 +191,11 @@ namespace LanvoZo
                         {
                             hour -= 12;
                         }
-                        this.mAlarmTime = Convert.ToDateTime(hour.ToString() + ":" + now.Minute.ToString());
+                        if ((hour == 0) && (this.mClockDisplayFormat == ClockFormat.TwelveHrFormat))
+                        {
+                            hour = 12;
+                        }
+                        this.mHours = hour;
                         return;
                     }
                     // The components of a negative span are negative, so negating them gives
@@ -219,8 +232,8 @@ namespace LanvoZo
             }
             else
             {
-                // Hours above 12 are shown less 12, e.g. 15 as 3.
-                if (this.mHours > 12)
+                // Hours above 12 are shown less 12, e.g. 15 as 3, in 12-hour format only.
+                if ((this.mHours > 12) && (this.mClockDisplayFormat == ClockFormat.TwelveHrFormat))
                 {
                     colonTypes[0] = ColonType.BLANK;
                     this.mDigits[1].DrawDigit(g);
@@ -236,7 +249,7 @@ namespace LanvoZo
                     colonTypes[0] = ColonType.DOT;
                     colonTypes[1] = ColonType.DOT;
                     showColons[1] = true;
-                    // Hours 10 to 12 are drawn starting at the first digit.
+                    // Hours 10 to 23 are drawn starting at the first digit.
                     this.mDigits[0].DrawSegment(this.mHours, g);
                 }
             }
@@ -379,19 +392,18 @@ namespace LanvoZo
             return;
         }
 
-        // restarts timer1
+        // starts timer1
         // redraws after 60 ticks
         private void timer2_Tick(object sender, EventArgs e)
         {
-            // Toggling Enabled restarts timer1's 100 ms interval on every timer2 tick.
-            this.timer1.Enabled = false;
-            this.timer1.Enabled = true;
-            // mAmPm doubles as a tick counter here: '\x003c' is 60, so at 100 ms per tick the
-            // control repaints about every 6 seconds, and the paint puts the AM/PM letter back.
-            this.mAmPm += '\x0001';
-            if (this.mAmPm == '\x003c')
+            // timer1 is started on the first tick and then left to run its own interval.
+            if (!this.timer1.Enabled)
+                this.timer1.Enabled = true;
+            // 0x3c is 60, so at 100 ms per tick the control repaints about every 6 seconds.
+            this.mTicks++;
+            if (this.mTicks == 0x3c)
             {
-                this.mAmPm = '\0';
+                this.mTicks = 0;
                 base.Invalidate();
             }
         }
@@ -484,10 +496,11 @@ namespace LanvoZo
                 minutes = span2.Minutes;
                 seconds = span2.Seconds;
 
-                // Whole components are compared, so the alarm can be raised on several consecutive
-                // ticks within a second of the alarm time.
+                // Whole components are compared, so the first tick within a second of the alarm
+                // time raises it and switches the check off.
                 if (((days == 0) && (hours == 0)) && ((minutes == 0) && (seconds == 0)))
                 {
+                    this.mAlarmTime = time2;
                     this.RaiseAlarm();
                 }
             }

@@ -49,6 +49,9 @@ namespace SevenSegment
 
         internal static void SetColor(DigitalColor b)
         {
+            if (DigitSegment.mOnPen != null)
+                DigitSegment.mOnPen.Dispose();
+            DigitSegment.mOffPen.Dispose();
             DigitSegment.mOnPen = new Pen(Color.FromArgb((int)b.Red, (int)b.Green, (int)b.Blue));
 
             DigitSegment.mOffPen = new Pen(Color.FromArgb((int)b.OffRed, (int)b.OffGreen, (int)b.OffBlue));
@@ -109,8 +112,8 @@ namespace SevenSegment
                 if (flag)
                 {
                     // A, P and C are single points at x + 4, 7 and 10; mStates[5], [4] and [6]
-                    // make each draw once per instance. ' ' redraws all three with the off pen,
-                    // and any other character draws nothing.
+                    // make each draw once until ' ' redraws all three with the off pen, and any
+                    // other character draws nothing.
                     pointArray = new Point[] { new Point(4 + origin.X, 0 + origin.Y) };
                     DrawPoint(c, mOnPen, pointArray);
                     mStates[5] = b;
@@ -149,6 +152,7 @@ namespace SevenSegment
                             DrawPoint(c, mOffPen, new Point[] { new Point(4 + origin.X, 0 + origin.Y) });
                             DrawPoint(c, mOffPen, new Point[] { new Point(7 + origin.X, 0 + origin.Y) });
                             DrawPoint(c, mOffPen, new Point[] { new Point(10 + origin.X, 0 + origin.Y) });
+                            mStates[4] = mStates[5] = mStates[6] = 0;
                         }
                     }
                 }

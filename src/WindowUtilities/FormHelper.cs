@@ -66,10 +66,12 @@ namespace WindowUtilities
                 }
                 else if (result != DialogResult.OK)
                 {
+                    dialog.Dispose();
                     return null;
 
                 }
             }
+            dialog.Dispose();
             owner.Focus();
             return sDir;
         }

@@ -1,13 +1,17 @@
+using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using DravaLia.mTrax.Data;
 using DravaLia.mTraxAudio;
 using DravaLia.Win;
 using LanvoZo;
+using SevenSegment;
 using Startup;
 using Xunit;
 
@@ -102,6 +106,24 @@ namespace mTrax.Tests
             Assert.Equal(1999, again.Year);
             Assert.Equal(8000, again.SampleRate);
             Assert.Equal(2, again.Channels);
+
+            string current = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Path.GetDirectoryName(file);
+            try
+            {
+                Assert.True(again.Read("tagged.wav"));
+                Assert.Equal("Song", again.Title);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = current;
+            }
+
+            string error = null;
+            again.AudioError += delegate(string message) { error = message; };
+            File.WriteAllText(Path.ChangeExtension(file, ".mp3"), "not audio");
+            Assert.False(again.Read(Path.ChangeExtension(file, ".mp3")));
+            Assert.StartsWith("MPEG", error);
         }
 
         private class PaintedClock : DigitalClockCtrl
@@ -137,6 +159,51 @@ namespace mTrax.Tests
                     Assert.True(offPixels > 50, type + " drew " + offPixels);
                 }
                 Assert.True(countDownDone);
+
+                // The AM/PM and mode indicators show on every paint, not only the first.
+                foreach (ClockType type in new[] { ClockType.Clock, ClockType.CountDown })
+                {
+                    Bitmap again = clock.PaintIn(type);
+                    int x = type == ClockType.Clock ? 0x95 + 4 : 0xb7 + 10;
+                    Assert.Contains(Color.Lime.ToArgb(), new[] { again.GetPixel(x, 1).ToArgb(), again.GetPixel(x + 3, 1).ToArgb() });
+                }
+            }
+
+            DigitSegment indicator = new DigitSegment(new Rectangle(0x95, 1, 0x19, 50));
+            using (Bitmap bitmap = new Bitmap(200, 60))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                indicator.DrawCharacter('A', g);
+                indicator.DrawCharacter(' ', g);
+                indicator.DrawCharacter('A', g);
+                Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(0x95 + 4, 1).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void ARunningClockRepaintsAndRaisesItsAlarmOnceAtItsTime()
+        {
+            using (Form form = new Form())
+            {
+                DigitalClockCtrl clock = new DigitalClockCtrl { Size = new Size(220, 52) };
+                clock.SetDigitalColor = new DigitalColor { Green = 255, OffRed = 255 };
+                int paints = 0;
+                List<DateTime> alarms = new List<DateTime>();
+                clock.Paint += delegate { paints++; };
+                clock.RaiseAlarm += delegate { alarms.Add(DateTime.Now); };
+                DateTime alarm = DateTime.Now.AddSeconds(2);
+                clock.AlarmTime = alarm;
+                form.Controls.Add(clock);
+                form.Show();
+                Stopwatch watch = Stopwatch.StartNew();
+                while (watch.ElapsedMilliseconds < 7500)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                Assert.True(paints >= 2, paints + " paints");
+                Assert.Single(alarms);
+                Assert.InRange(alarms[0], alarm.AddSeconds(-1), alarm.AddSeconds(1));
             }
         }
     }

@@ -454,24 +454,42 @@ namespace DravaLia.mTraxAudio
                 return false;
             }
 
-            // check if drive is available
-            drive = this.mFileName.Substring(0, this.mFileName.IndexOf(":\\") + 2);
-
-            DriveInfo df = new DriveInfo(drive);
-
-            // On this return the previously read file, if any, stays open and the properties keep
-            // reporting it.
-            if (!df.IsReady)
+            try
             {
-                OnError("");
+                // check if drive is available
+                drive = Path.GetPathRoot(Path.GetFullPath(this.mFileName));
+
+                DriveInfo df = new DriveInfo(drive);
+
+                // On this return the previously read file, if any, stays open and the properties
+                // keep reporting it.
+                if (!df.IsReady)
+                {
+                    OnError("");
+                    return false;
+                }
+
+                // close if we are already reading tags
+                Close();
+
+                // read tag from file
+                mFile = TagLib.File.Create(mFileName);
+            }
+            catch (ArgumentException ex)
+            {
+                OnError(ex.Message);
                 return false;
             }
-
-            // close if we are already reading tags
-            Close();
-
-            // read tag from file
-            mFile = TagLib.File.Create(mFileName);
+            catch (TagLib.UnsupportedFormatException ex)
+            {
+                OnError(ex.Message);
+                return false;
+            }
+            catch (TagLib.CorruptFileException ex)
+            {
+                OnError(ex.Message);
+                return false;
+            }
 
             return (mFile != null);
         }
