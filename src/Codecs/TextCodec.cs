@@ -17,23 +17,23 @@ namespace Codecs
 	        return "";
 	    }
 
-	    public static string EncodeBytes(byte[] b)
+	    public static string EncodeBytes(byte[] bytes)
 	    {
-	        return System.Convert.ToBase64String(b);
+	        return System.Convert.ToBase64String(bytes);
 	    }
 
-	    public static bool IsNullValue(object b)
+	    public static bool IsNullValue(object value)
 	    {
-	        return b == null || b is System.DBNull;
+	        return value == null || value is System.DBNull;
 	    }
 
-	    public static void WriteText(string b)
+	    public static void WriteText(string text)
 	    {
 	    }
 
-	    public static byte[] DecodeText(string b)
+	    public static byte[] DecodeText(string text)
 	    {
-	        return System.Convert.FromBase64String(b);
+	        return System.Convert.FromBase64String(text);
 	    }
 	}
 }

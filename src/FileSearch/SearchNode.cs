@@ -49,12 +49,12 @@ namespace FileSearch
 	    /// <summary>
 	    /// Only code inside this class can create nodes through this overload.
 	    /// </summary>
-	    private SearchNode(SearchNode b, string c, string e)
+	    private SearchNode(SearchNode parent, string path, string name)
 	    {
-	        parent = b;
-	        path = c;
-	        name = e;
-	        SearchPatterns = b == null ? new List<string>() : b.SearchPatterns;
+	        this.parent = parent;
+	        this.path = path;
+	        this.name = name;
+	        SearchPatterns = parent == null ? new List<string>() : parent.SearchPatterns;
 	        Children = new List<SearchNode>();
 	    }
 
@@ -118,9 +118,9 @@ namespace FileSearch
 	    }
 
 		// Best first: the higher weight sorts before the lower.
-		private int Compare(SearchNode b)
+		private int Compare(SearchNode other)
 		{
-		    return b.Weight().CompareTo(Weight());
+		    return other.Weight().CompareTo(Weight());
 		}
 
 		private DataTable CreateTable()
@@ -153,17 +153,17 @@ namespace FileSearch
 	        return 0;
 	    }
 
-	    private void AddChild(SearchNode b)
+	    private void AddChild(SearchNode child)
 	    {
-	        Children.Add(b);
+	        Children.Add(child);
 	    }
 
 	    /// <summary>
-	    /// A node that searches the folder b; its SearchPatterns start empty.
+	    /// A node that searches the folder folderPath; its SearchPatterns start empty.
 	    /// </summary>
-	    internal static SearchNode FromPath(string b)
+	    internal static SearchNode FromPath(string folderPath)
 	    {
-	        return new SearchNode(null, b, System.IO.Path.GetFileName(b));
+	        return new SearchNode(null, folderPath, System.IO.Path.GetFileName(folderPath));
 	    }
 
 	    // Counts node's files and walks its folders down to MaxDepth, passing over hidden ones
@@ -227,36 +227,36 @@ namespace FileSearch
 	    }
 
 	    /// <summary>
-	    /// The folders whose share of matching files reaches b and whose weight reaches c, best
-	    /// first, at most e of them.
+	    /// The folders whose share of matching files reaches minRatio and whose weight reaches
+	    /// minWeight, best first, at most maxCount of them.
 	    /// </summary>
-	    internal DataTable BuildTable(float b, float c, int e)
+	    internal DataTable BuildTable(float minRatio, float minWeight, int maxCount)
 	    {
-	        List<SearchNode> found = allNodes.FindAll(node => node.count > 0 && node.Ratio() >= b && node.Weight() >= c);
+	        List<SearchNode> found = allNodes.FindAll(node => node.count > 0 && node.Ratio() >= minRatio && node.Weight() >= minWeight);
 	        found.Sort((x, y) => x.Compare(y));
 	        DataTable table = CreateTable();
-	        foreach (SearchNode node in found.GetRange(0, Math.Min(e, found.Count)))
+	        foreach (SearchNode node in found.GetRange(0, Math.Min(maxCount, found.Count)))
 	        {
 	            table.Rows.Add(node.path, node.name, node.total, node.count, node.Weight());
 	        }
 	        return table;
 	    }
 
-	    internal void RaiseSearchCompleted(EventArgs b)
+	    internal void RaiseSearchCompleted(EventArgs e)
 	    {
 	        EventHandler handler = searchCompletedHandler;
 	        if (handler != null)
 	        {
-	            handler(this, b);
+	            handler(this, e);
 	        }
 	    }
 
-	    internal void AddPattern(string b)
+	    internal void AddPattern(string pattern)
 	    {
-	        SearchPatterns.Add(b);
+	        SearchPatterns.Add(pattern);
 	    }
 
-	    internal void SetLevel(int b)
+	    internal void SetLevel(int level)
 	    {
 	    }
 
@@ -305,7 +305,7 @@ namespace FileSearch
 	        return default(SearchResultType);
 	    }
 
-	    internal void SetResultType(SearchResultType b)
+	    internal void SetResultType(SearchResultType resultType)
 	    {
 	    }
 
@@ -317,9 +317,9 @@ namespace FileSearch
 	        return nextNode;
 	    }
 
-	    internal void SetNextNode(SearchNode b)
+	    internal void SetNextNode(SearchNode node)
 	    {
-	        nextNode = b;
+	        nextNode = node;
 	    }
 
 	    internal int MaxResults()

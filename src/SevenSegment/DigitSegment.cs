@@ -23,135 +23,135 @@ namespace SevenSegment
         private Rectangle mLowerDot;
 
         /// <summary>
-        /// Only b == 1 uses the on pen; any other value draws the off outline. mStates[0] remembers
-        /// the last state: a repeated 1 draws nothing, and so does -1 after an off draw.
+        /// Only value == 1 uses the on pen; any other value draws the off outline. mStates[0]
+        /// remembers the last state: a repeated 1 draws nothing, and so does -1 after an off draw.
         /// </summary>
-        internal void DrawSegment(int b, Graphics c)
+        internal void DrawSegment(int value, Graphics g)
         {
-            bool flag = b == 1;
+            bool flag = value == 1;
             if (flag)
             {
-                if (this.mStates[0] != b)
+                if (this.mStates[0] != value)
                 {
-                    c.DrawPolygon(mOnPen, this.mSegmentPoints);
+                    g.DrawPolygon(mOnPen, this.mSegmentPoints);
                     mStates[0] = 1;
                 }
             }
             else
             {
-                if (this.mStates[0] != b)
+                if (this.mStates[0] != value)
                 {
-                    c.DrawPolygon(mOffPen, this.mSegmentPoints);
+                    g.DrawPolygon(mOffPen, this.mSegmentPoints);
                     mStates[0] = -1;
                 }
             }
         }
 
-        internal static void SetColor(DigitalColor b)
+        internal static void SetColor(DigitalColor color)
         {
             if (DigitSegment.mOnPen != null)
                 DigitSegment.mOnPen.Dispose();
             DigitSegment.mOffPen.Dispose();
-            DigitSegment.mOnPen = new Pen(Color.FromArgb((int)b.Red, (int)b.Green, (int)b.Blue));
+            DigitSegment.mOnPen = new Pen(Color.FromArgb((int)color.Red, (int)color.Green, (int)color.Blue));
 
-            DigitSegment.mOffPen = new Pen(Color.FromArgb((int)b.OffRed, (int)b.OffGreen, (int)b.OffBlue));
+            DigitSegment.mOffPen = new Pen(Color.FromArgb((int)color.OffRed, (int)color.OffGreen, (int)color.OffBlue));
         }
 
         /// <summary>
-        /// DOT and COLON both draw the two 3×3 dots with the on pen only when e is true; BLANK
-        /// draws them with the off pen whatever e is.
+        /// DOT and COLON both draw the two 3×3 dots with the on pen only when show is true; BLANK
+        /// draws them with the off pen whatever show is.
         /// </summary>
-        internal void DrawColon(Graphics b, ColonType c, bool e)
+        internal void DrawColon(Graphics g, ColonType colonType, bool show)
         {
-            if (c != ColonType.DOT)
+            if (colonType != ColonType.DOT)
             {
-                if (c != ColonType.COLON)
+                if (colonType != ColonType.COLON)
                 {
-                    if (c == ColonType.BLANK)
+                    if (colonType == ColonType.BLANK)
                     {
-                        b.DrawEllipse(mOffPen, this.mUpperDot.X, this.mUpperDot.Y, 3, 3);
-                        b.DrawEllipse(mOffPen, this.mLowerDot.X, this.mLowerDot.Y, 3, 3);
+                        g.DrawEllipse(mOffPen, this.mUpperDot.X, this.mUpperDot.Y, 3, 3);
+                        g.DrawEllipse(mOffPen, this.mLowerDot.X, this.mLowerDot.Y, 3, 3);
                     }
                     return;
                 }
-                if (e)
+                if (show)
                 {
-                    b.DrawEllipse(mOnPen, this.mUpperDot.X, this.mUpperDot.Y, 3, 3);
-                    b.DrawEllipse(mOnPen, this.mLowerDot.X, this.mLowerDot.Y, 3, 3);
+                    g.DrawEllipse(mOnPen, this.mUpperDot.X, this.mUpperDot.Y, 3, 3);
+                    g.DrawEllipse(mOnPen, this.mLowerDot.X, this.mLowerDot.Y, 3, 3);
                     return;
                 }
             }
-            else if (c == ColonType.DOT)
+            else if (colonType == ColonType.DOT)
             {
-                if (e)
+                if (show)
                 {
-                    b.DrawEllipse(mOnPen, this.mUpperDot.X, this.mUpperDot.Y, 3, 3);
-                    b.DrawEllipse(mOnPen, this.mLowerDot.X, this.mLowerDot.Y, 3, 3);
+                    g.DrawEllipse(mOnPen, this.mUpperDot.X, this.mUpperDot.Y, 3, 3);
+                    g.DrawEllipse(mOnPen, this.mLowerDot.X, this.mLowerDot.Y, 3, 3);
                     return;
                 }
             }
         }
 
-        internal void DrawDigit(Graphics b)
+        internal void DrawDigit(Graphics g)
         {
-            b.DrawPolygon(mOffPen, mSegmentPoints);
+            g.DrawPolygon(mOffPen, mSegmentPoints);
             mStates[0] = -1;
         }
 
-        internal void DrawCharacter(char b, Graphics c)
+        internal void DrawCharacter(char character, Graphics g)
         {
             bool flag;
             Point[] pointArray;
             // mSegmentPoints[1].Y is the top plus 2, so the origin is the rectangle's top-left
             // corner.
             Point origin = new Point(this.mSegmentPoints[0].X, this.mSegmentPoints[1].Y - 2);
-            bool flag2 = b == 'A';
+            bool flag2 = character == 'A';
             if (flag2)
             {
-                flag = (this.mStates[5] != b);
+                flag = (this.mStates[5] != character);
                 if (flag)
                 {
                     // A, P and C are single points at x + 4, 7 and 10; mStates[5], [4] and [6]
                     // make each draw once until ' ' redraws all three with the off pen, and any
                     // other character draws nothing.
                     pointArray = new Point[] { new Point(4 + origin.X, 0 + origin.Y) };
-                    DrawPoint(c, mOnPen, pointArray);
-                    mStates[5] = b;
+                    DrawPoint(g, mOnPen, pointArray);
+                    mStates[5] = character;
                 }
             }
             else
             {
-                bool flag3 = b == 'P';
+                bool flag3 = character == 'P';
                 if (flag3)
                 {
-                    flag = (this.mStates[4] != b);
+                    flag = (this.mStates[4] != character);
                     if (flag)
                     {
                         pointArray = new Point[] { new Point(7 + origin.X, 0 + origin.Y) };
-                        DrawPoint(c, mOnPen, pointArray);
-                        mStates[4] = b;
+                        DrawPoint(g, mOnPen, pointArray);
+                        mStates[4] = character;
                     }
                 }
                 else
                 {
-                    bool flag4 = b == 'C';
+                    bool flag4 = character == 'C';
                     if (flag4)
                     {
-                        flag = (this.mStates[6] != b);
+                        flag = (this.mStates[6] != character);
                         if (flag)
                         {
                             pointArray = new Point[] { new Point(10 + origin.X, 0 + origin.Y) };
-                            DrawPoint(c, mOnPen, pointArray);
-                            mStates[6] = b;
+                            DrawPoint(g, mOnPen, pointArray);
+                            mStates[6] = character;
                         }
                     }
                     else
                     {
-                        if (b == ' ')
+                        if (character == ' ')
                         {
-                            DrawPoint(c, mOffPen, new Point[] { new Point(4 + origin.X, 0 + origin.Y) });
-                            DrawPoint(c, mOffPen, new Point[] { new Point(7 + origin.X, 0 + origin.Y) });
-                            DrawPoint(c, mOffPen, new Point[] { new Point(10 + origin.X, 0 + origin.Y) });
+                            DrawPoint(g, mOffPen, new Point[] { new Point(4 + origin.X, 0 + origin.Y) });
+                            DrawPoint(g, mOffPen, new Point[] { new Point(7 + origin.X, 0 + origin.Y) });
+                            DrawPoint(g, mOffPen, new Point[] { new Point(10 + origin.X, 0 + origin.Y) });
                             mStates[4] = mStates[5] = mStates[6] = 0;
                         }
                     }
@@ -160,40 +160,40 @@ namespace SevenSegment
             }
 
         // GDI+ refuses a polygon of one point, so a single point is filled as one pixel.
-        private static void DrawPoint(Graphics c, Pen pen, Point[] points)
+        private static void DrawPoint(Graphics g, Pen pen, Point[] points)
         {
             using (SolidBrush brush = new SolidBrush(pen.Color))
             {
-                c.FillRectangle(brush, points[0].X, points[0].Y, 1, 1);
+                g.FillRectangle(brush, points[0].X, points[0].Y, 1, 1);
             }
         }
 
-        internal DigitSegment(Rectangle b)
+        internal DigitSegment(Rectangle bounds)
         {
-            this.CalculateShape(b);
+            this.CalculateShape(bounds);
         }
 
-        internal void SetBounds(Rectangle b)
+        internal void SetBounds(Rectangle bounds)
         {
-            this.CalculateShape(b);
+            this.CalculateShape(bounds);
         }
 
-        private void CalculateShape(Rectangle b)
+        private void CalculateShape(Rectangle bounds)
         {
-            int x = b.X;
-            int y = b.Y;
+            int x = bounds.X;
+            int y = bounds.Y;
             // For (21, 1, 20, 48) the middle row is 25 and the points are (21,25), (23,3), (43,3),
             // (43,25), (43,47), (23,47).
-            int num3 = (Math.Abs(b.Height) / 2) + y;
-            int num4 = x + 2;
+            int middleY = (Math.Abs(bounds.Height) / 2) + y;
+            int innerX = x + 2;
             this.mStates[0] = -1;
-            this.mSegmentPoints = new Point[] { new Point(x, num3), new Point(num4, y + 2), new Point(num4 + b.Width, y + 2), new Point(x + b.Width + 2, num3), new Point(num4 + b.Width, (y + b.Height) - 2), new Point(num4, (y + b.Height) - 2) };
+            this.mSegmentPoints = new Point[] { new Point(x, middleY), new Point(innerX, y + 2), new Point(innerX + bounds.Width, y + 2), new Point(x + bounds.Width + 2, middleY), new Point(innerX + bounds.Width, (y + bounds.Height) - 2), new Point(innerX, (y + bounds.Height) - 2) };
             // For width 20 and height 48: sqrt(44² + 22²) + 3 ≈ 52.19.
-            this.mSegmentLength = (float)Math.Sqrt(Math.Pow((double)(b.Height - 4.0), 2.0) + Math.Pow((double)(2.0 + b.Width), 2.0)) + 3f;
+            this.mSegmentLength = (float)Math.Sqrt(Math.Pow((double)(bounds.Height - 4.0), 2.0) + Math.Pow((double)(2.0 + bounds.Width), 2.0)) + 3f;
             // Height must not be 6 or this divides by zero. For (21, 1, 20, 48) the upper dot is
             // at (42, 12) and the lower dot at (42, 36).
-            this.mUpperDot = new Rectangle((int)Math.Ceiling((double)((((double)b.X) - (3.0 / ((double)(b.Height - 6.0)))) + 1.0 + b.Width)), (int)Math.Ceiling((double)((((double)((b.Height / 4) + b.Y)) - 1.5) + (2.0 / ((double)(b.Height - 6.0))))), 3, 3);
-            this.mLowerDot = new Rectangle((int)Math.Ceiling((double)((((double)b.X) - (3.0 / ((double)(b.Height - 6.0)))) + 1.0 + b.Width)), (int)Math.Ceiling((double)((((double)(((b.Height * 3) / 4) + b.Y)) - 1.5) - (2.0 / ((double)(b.Height - 6.0))))), 3, 3);
+            this.mUpperDot = new Rectangle((int)Math.Ceiling((double)((((double)bounds.X) - (3.0 / ((double)(bounds.Height - 6.0)))) + 1.0 + bounds.Width)), (int)Math.Ceiling((double)((((double)((bounds.Height / 4) + bounds.Y)) - 1.5) + (2.0 / ((double)(bounds.Height - 6.0))))), 3, 3);
+            this.mLowerDot = new Rectangle((int)Math.Ceiling((double)((((double)bounds.X) - (3.0 / ((double)(bounds.Height - 6.0)))) + 1.0 + bounds.Width)), (int)Math.Ceiling((double)((((double)(((bounds.Height * 3) / 4) + bounds.Y)) - 1.5) - (2.0 / ((double)(bounds.Height - 6.0))))), 3, 3);
         }
     }
 }

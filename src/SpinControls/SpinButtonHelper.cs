@@ -21,41 +21,41 @@ namespace SpinControls
 	    /// The signature matches the Infragistics SpinButtonClick event, so this can be attached
 	    /// directly as a handler.
 	    /// </summary>
-	    public static void OnSpinClick(object b, SpinButtonClickEventArgs c)
+	    public static void OnSpinClick(object sender, SpinButtonClickEventArgs e)
 	    {
-	        UltraComboEditor combo = (UltraComboEditor)b;
-	        int step = c.ButtonType == SpinButtonItem.NextItem ? 1 : -1;
+	        UltraComboEditor combo = (UltraComboEditor)sender;
+	        int step = e.ButtonType == SpinButtonItem.NextItem ? 1 : -1;
 	        combo.SelectedIndex = Clamp(combo.SelectedIndex + step, 0, combo.Items.Count - 1);
 	    }
 
-	    internal static int Clamp(int b, int c, int e)
+	    internal static int Clamp(int value, int minimum, int maximum)
 	    {
-	        return Math.Max(c, Math.Min(e, b));
+	        return Math.Max(minimum, Math.Min(maximum, value));
 	    }
 
-	    internal static float Interpolate(float b, float c, float e)
+	    internal static float Interpolate(float from, float to, float amount)
 	    {
-	        return b + (c - b) * e;
+	        return from + (to - from) * amount;
 	    }
 
-	    internal static float ScaleValue(int b)
+	    internal static float ScaleValue(int value)
 	    {
-	        return b / 10f;
+	        return value / 10f;
 	    }
 
-	    internal static float ToRatio(int b)
+	    internal static float ToRatio(int percent)
 	    {
-	        return b / 100f;
+	        return percent / 100f;
 	    }
 
-	    internal static int RoundToInt(float b)
+	    internal static int RoundToInt(float value)
 	    {
-	        return (int)Math.Round(b);
+	        return (int)Math.Round(value);
 	    }
 
-	    internal static string FormatValue(float b)
+	    internal static string FormatValue(float decibels)
 	    {
-	        return b.ToString("+0.0;-0.0;0.0") + " dB";
+	        return decibels.ToString("+0.0;-0.0;0.0") + " dB";
 	    }
 	}
 }

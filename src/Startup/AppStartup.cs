@@ -37,11 +37,11 @@ namespace Startup
 	        return true;
 	    }
 
-	    public static void SetOfflineMode(bool b)
+	    public static void SetOfflineMode(bool offline)
 	    {
 	    }
 
-	    public static void ShowMessage(string b)
+	    public static void ShowMessage(string message)
 	    {
 	    }
 
@@ -123,7 +123,7 @@ namespace Startup
 	    {
 	    }
 
-	    internal static string ResolveText(string b)
+	    internal static string ResolveText(string text)
 	    {
 	        return "";
 	    }
@@ -251,12 +251,12 @@ namespace Startup
 			}
 		}
 
-		private static void OnTrialTimerTick(object b, EventArgs c)
+		private static void OnTrialTimerTick(object sender, EventArgs e)
 		{
 			MessageBox.Show(MainForm, "Trial Products are not recommended for use in a production setting.", WindowTitle);
 		}
 
-		private static void ApplyColor(Color b)
+		private static void ApplyColor(Color color)
 		{
 		}
 
@@ -269,7 +269,7 @@ namespace Startup
 		{
 		}
 
-		private static void WriteStatus(string b)
+		private static void WriteStatus(string status)
 		{
 		}
 

@@ -70,28 +70,28 @@ namespace DravaLia.mTrax
 		/// Load runs once, before the form is first shown, so values set here are visible from the
 		/// start.
 		/// </summary>
-		private void frmPreferences_Load(object b, EventArgs c)
+		private void frmPreferences_Load(object sender, EventArgs e)
 		{
 		    LoadSettings();
 		}
 
-		private void btnOK_Click(object b, EventArgs c)
+		private void btnOK_Click(object sender, EventArgs e)
 		{
 		    if (btnApply.Enabled)
 		    {
-		    	btnApply_Click(b, c);
+		    	btnApply_Click(sender, e);
 		    }
 		    DialogResult = DialogResult.OK;
 		    Close();
 		}
 
-		private void btnCancel_Click(object b, EventArgs c)
+		private void btnCancel_Click(object sender, EventArgs e)
 		{
 		    DialogResult = DialogResult.Cancel;
 		    Close();
 		}
 
-		private void btnApply_Click(object b, EventArgs c)
+		private void btnApply_Click(object sender, EventArgs e)
 		{
 		    Properties.Settings.Default.OverwriteFiles = optOption1.CheckedIndex == 0;
 		    Properties.Settings.Default.CurrentCulture = (string)cboOption1.SelectedItem;
@@ -108,29 +108,29 @@ namespace DravaLia.mTrax
 		    SetModified(false);
 		}
 
-		private void OnOptionChanged(object b, EventArgs c)
+		private void OnOptionChanged(object sender, EventArgs e)
 		{
 		    SetModified(true);
 		}
 
-		private UltraToolTipInfo CreateToolTip(Control b, string c)
+		private UltraToolTipInfo CreateToolTip(Control control, string text)
 		{
 		    UltraToolTipInfo info = new UltraToolTipInfo();
-		    info.ToolTipTitle = b.Text;
-		    info.ToolTipText = c;
+		    info.ToolTipTitle = control.Text;
+		    info.ToolTipText = text;
 		    return info;
 		}
 
-		private void SetModified(bool b)
+		private void SetModified(bool modified)
 		{
-		    btnApply.Enabled = b;
+		    btnApply.Enabled = modified;
 		}
 
-		private void SetToolTip(Control b, string c, string e)
+		private void SetToolTip(Control control, string title, string text)
 		{
-		    UltraToolTipInfo info = CreateToolTip(b, e);
-		    info.ToolTipTitle = c;
-		    toolTipManager.SetUltraToolTip(b, info);
+		    UltraToolTipInfo info = CreateToolTip(control, text);
+		    info.ToolTipTitle = title;
+		    toolTipManager.SetUltraToolTip(control, info);
 		}
 
 		private void LoadSettings()
@@ -147,16 +147,16 @@ namespace DravaLia.mTrax
 		/// <summary>
 		/// Infragistics raises this for UI elements inside its controls, not for whole controls.
 		/// </summary>
-		private void OnMouseEnterElement(object b, UIElementEventArgs c)
+		private void OnMouseEnterElement(object sender, UIElementEventArgs e)
 		{
-		    toolTipManager.ShowToolTip((Control)b);
+		    toolTipManager.ShowToolTip((Control)sender);
 		}
 
 		/// <summary>
 		/// F1 raises this event on the focused control. Setting Handled stops the request from
 		/// going up to parent controls.
 		/// </summary>
-		private void OnHelpRequested(object b, HelpEventArgs c)
+		private void OnHelpRequested(object sender, HelpEventArgs e)
 		{
 		    // The option controls' tooltips are on their group boxes.
 		    Control control = ActiveControl;
@@ -165,7 +165,7 @@ namespace DravaLia.mTrax
 		    	control = control.Parent;
 		    }
 		    toolTipManager.ShowToolTip(control ?? this);
-		    c.Handled = true;
+		    e.Handled = true;
 		}
 
 	    /// <summary>
