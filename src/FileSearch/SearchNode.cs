@@ -21,7 +21,7 @@ namespace FileSearch
 	    /// <summary>
 	    /// 0.4 applies to every search in the process, so changing it changes them all.
 	    /// </summary>
-	    internal static float ScoreThreshold = (float).4;
+	    internal static float ScoreThreshold = 0.4F;
 
 	    internal static int MaxDepth = 10;
 

@@ -85,15 +85,10 @@ namespace LanvoZo
 
             // Positions 0x15, 0x31, 0x56 and 0x72 are x = 21, 49, 86 and 114, each digit 20 wide
             // and 0x30 = 48 high; the gap from 69 to 86 is left for the colon.
-            DigitSegment digit = new DigitSegment(new Rectangle(0x15, 1, 20, 0x30));
-            DigitSegment digit2 = new DigitSegment(new Rectangle(0x31, 1, 20, 0x30));
-            DigitSegment digit3 = new DigitSegment(new Rectangle(0x56, 1, 20, 0x30));
-            DigitSegment digit4 = new DigitSegment(new Rectangle(0x72, 1, 20, 0x30));
-
-            this.mDigits[0] = digit;
-            this.mDigits[1] = digit2;
-            this.mDigits[2] = digit3;
-            this.mDigits[3] = digit4;
+            this.mDigits[0] = new DigitSegment(new Rectangle(0x15, 1, 20, 0x30));
+            this.mDigits[1] = new DigitSegment(new Rectangle(0x31, 1, 20, 0x30));
+            this.mDigits[2] = new DigitSegment(new Rectangle(0x56, 1, 20, 0x30));
+            this.mDigits[3] = new DigitSegment(new Rectangle(0x72, 1, 20, 0x30));
 
             this.mAmPmDigit = new DigitSegment(new Rectangle(0x95, 1, 0x19, 50));
             this.mModeDigit = new DigitSegment(new Rectangle(0xb7, 1, 0x19, 50));
@@ -161,10 +156,10 @@ namespace LanvoZo
                     if (this.mCountDownCounter == 30)
                     {
                         this.mCountDownCounter = 0;
-                        this.mCountDownTime = this.mCountDownTime.AddMinutes((double)(this.mMinutesLeft * -1));
+                        this.mCountDownTime = this.mCountDownTime.AddMinutes(this.mMinutesLeft * -1);
                         this.mMinutesLeft = 0;
                     }
-                    this.TimeLeft = (TimeSpan)(DateTime.Now - this.mCountDownTime);
+                    this.TimeLeft = DateTime.Now - this.mCountDownTime;
                     // Taken once the target is reached; while it is taken, CountDownDone is raised
                     // on every update.
                     if (this.TimeLeft >= TimeSpan.Zero)
@@ -458,7 +453,7 @@ namespace LanvoZo
             if (this.mClockType == ClockType.CountDown)
             {
                 DateTime now = DateTime.Now;
-                TimeSpan span = (TimeSpan)(now - this.mCountDownTime);
+                TimeSpan span = now - this.mCountDownTime;
                 int hours = span.Hours;
                 minutes = span.Minutes;
                 seconds = span.Seconds;

@@ -28,8 +28,7 @@ namespace SevenSegment
         /// </summary>
         internal void DrawSegment(int value, Graphics g)
         {
-            bool flag = value == 1;
-            if (flag)
+            if (value == 1)
             {
                 if (this.mStates[0] != value)
                 {
@@ -52,9 +51,9 @@ namespace SevenSegment
             if (DigitSegment.mOnPen != null)
                 DigitSegment.mOnPen.Dispose();
             DigitSegment.mOffPen.Dispose();
-            DigitSegment.mOnPen = new Pen(Color.FromArgb((int)color.Red, (int)color.Green, (int)color.Blue));
+            DigitSegment.mOnPen = new Pen(Color.FromArgb(color.Red, color.Green, color.Blue));
 
-            DigitSegment.mOffPen = new Pen(Color.FromArgb((int)color.OffRed, (int)color.OffGreen, (int)color.OffBlue));
+            DigitSegment.mOffPen = new Pen(Color.FromArgb(color.OffRed, color.OffGreen, color.OffBlue));
         }
 
         /// <summary>
@@ -100,48 +99,37 @@ namespace SevenSegment
 
         internal void DrawCharacter(char character, Graphics g)
         {
-            bool flag;
-            Point[] pointArray;
             // mSegmentPoints[1].Y is the top plus 2, so the origin is the rectangle's top-left
             // corner.
             Point origin = new Point(this.mSegmentPoints[0].X, this.mSegmentPoints[1].Y - 2);
-            bool flag2 = character == 'A';
-            if (flag2)
+            if (character == 'A')
             {
-                flag = (this.mStates[5] != character);
-                if (flag)
+                if (this.mStates[5] != character)
                 {
                     // A, P and C are single points at x + 4, 7 and 10; mStates[5], [4] and [6]
                     // make each draw once until ' ' redraws all three with the off pen, and any
                     // other character draws nothing.
-                    pointArray = new Point[] { new Point(4 + origin.X, 0 + origin.Y) };
-                    DrawPoint(g, mOnPen, pointArray);
+                    DrawPoint(g, mOnPen, new Point[] { new Point(4 + origin.X, 0 + origin.Y) });
                     mStates[5] = character;
                 }
             }
             else
             {
-                bool flag3 = character == 'P';
-                if (flag3)
+                if (character == 'P')
                 {
-                    flag = (this.mStates[4] != character);
-                    if (flag)
+                    if (this.mStates[4] != character)
                     {
-                        pointArray = new Point[] { new Point(7 + origin.X, 0 + origin.Y) };
-                        DrawPoint(g, mOnPen, pointArray);
+                        DrawPoint(g, mOnPen, new Point[] { new Point(7 + origin.X, 0 + origin.Y) });
                         mStates[4] = character;
                     }
                 }
                 else
                 {
-                    bool flag4 = character == 'C';
-                    if (flag4)
+                    if (character == 'C')
                     {
-                        flag = (this.mStates[6] != character);
-                        if (flag)
+                        if (this.mStates[6] != character)
                         {
-                            pointArray = new Point[] { new Point(10 + origin.X, 0 + origin.Y) };
-                            DrawPoint(g, mOnPen, pointArray);
+                            DrawPoint(g, mOnPen, new Point[] { new Point(10 + origin.X, 0 + origin.Y) });
                             mStates[6] = character;
                         }
                     }
@@ -189,11 +177,11 @@ namespace SevenSegment
             this.mStates[0] = -1;
             this.mSegmentPoints = new Point[] { new Point(x, middleY), new Point(innerX, y + 2), new Point(innerX + bounds.Width, y + 2), new Point(x + bounds.Width + 2, middleY), new Point(innerX + bounds.Width, (y + bounds.Height) - 2), new Point(innerX, (y + bounds.Height) - 2) };
             // For width 20 and height 48: sqrt(44² + 22²) + 3 ≈ 52.19.
-            this.mSegmentLength = (float)Math.Sqrt(Math.Pow((double)(bounds.Height - 4.0), 2.0) + Math.Pow((double)(2.0 + bounds.Width), 2.0)) + 3f;
+            this.mSegmentLength = (float)Math.Sqrt(Math.Pow(bounds.Height - 4.0, 2.0) + Math.Pow(2.0 + bounds.Width, 2.0)) + 3f;
             // Height must not be 6 or this divides by zero. For (21, 1, 20, 48) the upper dot is
             // at (42, 12) and the lower dot at (42, 36).
-            this.mUpperDot = new Rectangle((int)Math.Ceiling((double)((((double)bounds.X) - (3.0 / ((double)(bounds.Height - 6.0)))) + 1.0 + bounds.Width)), (int)Math.Ceiling((double)((((double)((bounds.Height / 4) + bounds.Y)) - 1.5) + (2.0 / ((double)(bounds.Height - 6.0))))), 3, 3);
-            this.mLowerDot = new Rectangle((int)Math.Ceiling((double)((((double)bounds.X) - (3.0 / ((double)(bounds.Height - 6.0)))) + 1.0 + bounds.Width)), (int)Math.Ceiling((double)((((double)(((bounds.Height * 3) / 4) + bounds.Y)) - 1.5) - (2.0 / ((double)(bounds.Height - 6.0))))), 3, 3);
+            this.mUpperDot = new Rectangle((int)Math.Ceiling(bounds.X - 3.0 / (bounds.Height - 6.0) + 1.0 + bounds.Width), (int)Math.Ceiling(bounds.Height / 4 + bounds.Y - 1.5 + 2.0 / (bounds.Height - 6.0)), 3, 3);
+            this.mLowerDot = new Rectangle((int)Math.Ceiling(bounds.X - 3.0 / (bounds.Height - 6.0) + 1.0 + bounds.Width), (int)Math.Ceiling(bounds.Height * 3 / 4 + bounds.Y - 1.5 - 2.0 / (bounds.Height - 6.0)), 3, 3);
         }
     }
 }

@@ -17,7 +17,6 @@ namespace WindowUtilities
             // 142, 33, 110
             Label lbl = new Label();
             PictureBox box = new PictureBox();
-            Cursor tempCursor = Cursor.Current;
             // Switches to the wait cursor for the work that follows the popup.
             Cursor.Current = Cursors.WaitCursor;
             frmWaitForm.StartPosition = FormStartPosition.Manual;
@@ -34,11 +33,11 @@ namespace WindowUtilities
             lbl.Size = new System.Drawing.Size(130, 20);
             lbl.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // Matches the form's background so the label blends into it.
-            lbl.BackColor = System.Drawing.Color.FromArgb((int)142, (int)33, (int)110);
+            lbl.BackColor = System.Drawing.Color.FromArgb(142, 33, 110);
             frmWaitForm.Controls.Add(box);
             frmWaitForm.Controls.Add(lbl);
             frmWaitForm.FormBorderStyle = FormBorderStyle.None;
-            frmWaitForm.BackColor = System.Drawing.Color.FromArgb((int)142, (int)33, (int)110);
+            frmWaitForm.BackColor = System.Drawing.Color.FromArgb(142, 33, 110);
             frmWaitForm.Show();
             // Paints the popup now, before the caller's work ties up the UI thread.
             frmWaitForm.Refresh();

@@ -231,7 +231,7 @@ namespace DravaLia.mTraxAudio
             get { return streamEQ == 0 ? 0 : (float)xxxB2S((int)Bass.BASS_ChannelGetPosition(streamEQ)); }
             set
             {
-                Bass.BASS_ChannelSetPosition(streamEQ, (double)value);
+                Bass.BASS_ChannelSetPosition(streamEQ, value);
                 OnPositionChanged(value);
             }
         }
@@ -297,7 +297,7 @@ namespace DravaLia.mTraxAudio
                 // The attribute is applied to streamEQ, not streamFX, so streamEQ must hold the
                 // BASS_FX tempo stream. The value is a percent change: 0 keeps the original speed
                 // and 10 plays 10% faster. The call's result is not checked.
-                Bass.BASS_ChannelSetAttribute(streamEQ, BASSAttribute.BASS_ATTRIB_TEMPO, (tempo));
+                Bass.BASS_ChannelSetAttribute(streamEQ, BASSAttribute.BASS_ATTRIB_TEMPO, tempo);
                 // This is raised on every set, including when the value is unchanged.
                 OnTempoChanged(tempo);
 

@@ -360,10 +360,10 @@ namespace DravaLia.mTrax.Controls
             BalanceBar.ValueChanged += delegate { HandleBalanceChanged(); };
             RepeatOptions.ValueChanged += new EventHandler(RepeatOptions_ValueChanged);
             ModeOptions.ValueChanged += new EventHandler(ModeOptions_ValueChanged);
-            foreach (Control control in new Control[] { PlayButton, PauseButton, StopButton, uxRewindButton, uxFastForwardButton, EjectButton, uxHelpButton })
+            foreach (Infragistics.Win.Misc.UltraButton button in new[] { PlayButton, PauseButton, StopButton, uxRewindButton, uxFastForwardButton, EjectButton, uxHelpButton })
             {
-                ((Infragistics.Win.Misc.UltraButton)control).MouseEnterElement += new UIElementEventHandler(control_MouseEnterElement);
-                ((Infragistics.Win.Misc.UltraButton)control).MouseLeaveElement += new UIElementEventHandler(control_MouseLeaveElement);
+                button.MouseEnterElement += new UIElementEventHandler(control_MouseEnterElement);
+                button.MouseLeaveElement += new UIElementEventHandler(control_MouseLeaveElement);
             }
             foreach (Infragistics.Win.UltraWinScrollBar.UltraScrollBar bar in new[] { VolumeBar, SeekBar, PanBar, BalanceBar })
             {
