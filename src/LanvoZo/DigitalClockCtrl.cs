@@ -474,28 +474,28 @@ namespace LanvoZo
 
             if (this.RaiseAlarm != null)
             {
-                DateTime time2;
+                DateTime alarmOff;
                 // An alarm time equal to this date switches the alarm check off.
-                time2 = new DateTime(9999, 12, 12);
+                alarmOff = new DateTime(9999, 12, 12);
                 DateTime now = DateTime.Now;
 
-                if (this.mAlarmTime == time2)
+                if (this.mAlarmTime == alarmOff)
                 {
                     return;
                 }
 
-                TimeSpan span2 = now - this.mAlarmTime;
+                TimeSpan alarmSpan = now - this.mAlarmTime;
 
-                int days = span2.Days;
-                int hours = span2.Hours;
-                minutes = span2.Minutes;
-                seconds = span2.Seconds;
+                int days = alarmSpan.Days;
+                int hours = alarmSpan.Hours;
+                minutes = alarmSpan.Minutes;
+                seconds = alarmSpan.Seconds;
 
                 // Whole components are compared, so the first tick within a second of the alarm
                 // time raises it and switches the check off.
                 if (((days == 0) && (hours == 0)) && ((minutes == 0) && (seconds == 0)))
                 {
-                    this.mAlarmTime = time2;
+                    this.mAlarmTime = alarmOff;
                     this.RaiseAlarm();
                 }
             }

@@ -160,7 +160,7 @@ namespace DravaLia.mTraxAudio
 
         public int LatencyInBytes
         {
-            get { return xxxS2B(LatencyInSeconds); }
+            get { return Seconds2Bytes(LatencyInSeconds); }
         }
 
         public float LatencyInSeconds
@@ -228,7 +228,7 @@ namespace DravaLia.mTraxAudio
         // This returns the Position of the current playback.
         public float Position
         {
-            get { return streamEQ == 0 ? 0 : (float)xxxB2S((int)Bass.BASS_ChannelGetPosition(streamEQ)); }
+            get { return streamEQ == 0 ? 0 : (float)Bytes2Seconds((int)Bass.BASS_ChannelGetPosition(streamEQ)); }
             set
             {
                 Bass.BASS_ChannelSetPosition(streamEQ, value);
@@ -327,7 +327,7 @@ namespace DravaLia.mTraxAudio
 
         public float TimeTotal
         {
-            get { return streamEQ == 0 ? 0 : (float)xxxB2S((int)Bass.BASS_ChannelGetLength(streamEQ)); }
+            get { return streamEQ == 0 ? 0 : (float)Bytes2Seconds((int)Bass.BASS_ChannelGetLength(streamEQ)); }
         }
 
         public string TimeTotalString
@@ -460,9 +460,9 @@ namespace DravaLia.mTraxAudio
             loopSync = 0;
             if (IsLooping && streamEQ != 0)
             {
-                LoopStartBytes = xxxS2B(StartPosition);
+                LoopStartBytes = Seconds2Bytes(StartPosition);
                 loopEnd = EndPosition > 0 ? EndPosition : TimeTotal;
-                loopSync = Bass.BASS_ChannelSetSync(streamEQ, BASSSync.BASS_SYNC_POS | BASSSync.BASS_SYNC_MIXTIME, xxxS2B(loopEnd), loopProc, IntPtr.Zero);
+                loopSync = Bass.BASS_ChannelSetSync(streamEQ, BASSSync.BASS_SYNC_POS | BASSSync.BASS_SYNC_MIXTIME, Seconds2Bytes(loopEnd), loopProc, IntPtr.Zero);
             }
         }
 
@@ -546,12 +546,12 @@ namespace DravaLia.mTraxAudio
             Position = StartPosition;
         }
 
-        public double xxxB2S(int bytes)
+        public double Bytes2Seconds(int bytes)
         {
             return Bass.BASS_ChannelBytes2Seconds(streamEQ, bytes);
         }
 
-        public int xxxS2B(float seconds)
+        public int Seconds2Bytes(float seconds)
         {
             return (int)Bass.BASS_ChannelSeconds2Bytes(streamEQ, seconds);
         }

@@ -258,7 +258,7 @@ namespace DravaLia.mTrax.Controls
             HandleModeChanged();
         }
 
-        private void UCNavigation_HelpRequested(object sender, HelpEventArgs e)
+        private void NavigationControl_HelpRequested(object sender, HelpEventArgs e)
         {
             Control control = ActiveControl ?? uxHelpButton;
             ultraToolTipManager1.ShowToolTip(control);
@@ -381,7 +381,7 @@ namespace DravaLia.mTrax.Controls
             Name = "NavigationControl";
             Size = new System.Drawing.Size(536, 188);
             Load += new EventHandler(NavigationControl_Load);
-            HelpRequested += new HelpEventHandler(UCNavigation_HelpRequested);
+            HelpRequested += new HelpEventHandler(NavigationControl_HelpRequested);
             ResumeLayout(false);
         }
     }
