@@ -4,6 +4,9 @@ using Infragistics.Win.UltraWinGrid;
 
 namespace GridColumns
 {
+    /// <summary>
+    /// Holds per-column grid options. Nothing in this class applies the flags to the column.
+    /// </summary>
     class GridColumnSettings
     {
         private UltraGridColumn column;

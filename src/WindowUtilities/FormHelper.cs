@@ -5,14 +5,14 @@ using System.Windows.Forms;
 namespace WindowUtilities 
 {   
     /// <summary>
-    /// Holds per-column grid options. Nothing in this class applies the flags to the column.
+    /// Window helpers: a wait popup, a folder chooser and the settings as one line of text.
     /// </summary>
     class FormHelper{
         /// <summary>
         /// Builds a borderless 200x50 popup at the owner's top-left corner, so owner must not be
         /// null. It is shown modeless, so the caller keeps running.
         /// </summary>
-        public static void ShowForm(string message, System.Windows.Forms.Form owner) {
+        public static void ShowWaitForm(string message, System.Windows.Forms.Form owner) {
             Form frmWaitForm = new Form();
             // 142, 33, 110
             Label lbl = new Label();
@@ -46,7 +46,7 @@ namespace WindowUtilities
         /// Returns the chosen folder, creating it if missing, or null on cancel. An OK with an
         /// empty path reopens the dialog.
         /// </summary>
-        public static String GetFormName(System.Windows.Forms.Form owner)
+        public static String SelectFolder(System.Windows.Forms.Form owner)
         {
             FolderBrowserDialog dialog = new FolderBrowserDialog();
             string sDir = "";
@@ -74,7 +74,7 @@ namespace WindowUtilities
             owner.Focus();
             return sDir;
         }
-        public static String GetDefaultText()
+        public static String GetSettingsText()
         {
             // Settings are joined with ", " after the "mySettings:- " prefix.
             return "mySettings:- " +
