@@ -26,25 +26,25 @@ namespace ButtonPanels
         private Infragistics.Win.UltraWinScrollBar.UltraScrollBar uxscrollbar8;
         private Infragistics.Win.UltraWinScrollBar.UltraScrollBar uxscrollbar9;
 
-        private Infragistics.Win.Misc.UltraButton uxfolderButton1;
+        private Infragistics.Win.Misc.UltraButton uxPresetButton1;
 
-        private Infragistics.Win.Misc.UltraButton uxfolderButton2;
+        private Infragistics.Win.Misc.UltraButton uxPresetButton2;
 
-        private Infragistics.Win.Misc.UltraButton uxfolderButton3;
+        private Infragistics.Win.Misc.UltraButton uxPresetButton3;
 
-        private Infragistics.Win.Misc.UltraButton uxfolderButton4;
+        private Infragistics.Win.Misc.UltraButton uxPresetButton4;
 
-        private Infragistics.Win.Misc.UltraButton uxfolderButton5;
+        private Infragistics.Win.Misc.UltraButton uxPresetButton5;
 
-        private Infragistics.Win.Misc.UltraButton uxfolderButton6;
+        private Infragistics.Win.Misc.UltraButton uxPresetButton6;
 
-        private Infragistics.Win.Misc.UltraButton uxfolderButton7;
+        private Infragistics.Win.Misc.UltraButton uxPresetButton7;
 
-        private Infragistics.Win.Misc.UltraButton uxfolderButton8;
+        private Infragistics.Win.Misc.UltraButton uxPresetButton8;
 
-        private Infragistics.Win.Misc.UltraButton uxfolderButton9;
+        private Infragistics.Win.Misc.UltraButton uxPresetButton9;
 
-        private Infragistics.Win.Misc.UltraButton uxfolderButton10;
+        private Infragistics.Win.Misc.UltraButton uxPresetButton10;
 
         private Infragistics.Win.Misc.UltraLabel ultraLabel1;
         private Infragistics.Win.Misc.UltraLabel ultraLabel2;
@@ -62,7 +62,7 @@ namespace ButtonPanels
 
         private Infragistics.Win.Misc.UltraLabel ultraLabel9;
 
-        private Infragistics.Win.UltraWinScrollBar.UltraScrollBar waveformScrollbar;
+        private Infragistics.Win.UltraWinScrollBar.UltraScrollBar uxscrollbar10;
 
         private Infragistics.Win.Misc.UltraButton uxHideWindow;
 
@@ -147,7 +147,7 @@ namespace ButtonPanels
 
         #region Event Handlers
 
-        private void uxfolderButton_Click(object sender, EventArgs e)
+        private void uxPresetButton_Click(object sender, EventArgs e)
         {
             SetBandLevels(LoadPresetLevels(((Control)sender).Text));
         }
@@ -175,8 +175,8 @@ namespace ButtonPanels
 
         private void InitializeArrays()
         {
-            bandScrollBars = new Infragistics.Win.UltraWinScrollBar.UltraScrollBar[] { uxscrollbar1, uxscrollbar2, uxscrollbar3, uxscrollbar4, uxscrollbar5, uxscrollbar6, uxscrollbar7, uxscrollbar8, uxscrollbar9, waveformScrollbar };
-            bandButtons = new Infragistics.Win.Misc.UltraButton[] { uxfolderButton1, uxfolderButton2, uxfolderButton3, uxfolderButton4, uxfolderButton5, uxfolderButton6, uxfolderButton7, uxfolderButton8, uxfolderButton9, uxfolderButton10 };
+            bandScrollBars = new Infragistics.Win.UltraWinScrollBar.UltraScrollBar[] { uxscrollbar1, uxscrollbar2, uxscrollbar3, uxscrollbar4, uxscrollbar5, uxscrollbar6, uxscrollbar7, uxscrollbar8, uxscrollbar9, uxscrollbar10 };
+            bandButtons = new Infragistics.Win.Misc.UltraButton[] { uxPresetButton1, uxPresetButton2, uxPresetButton3, uxPresetButton4, uxPresetButton5, uxPresetButton6, uxPresetButton7, uxPresetButton8, uxPresetButton9, uxPresetButton10 };
         }
 
         private void ButtonPanel_HelpRequested(object sender, HelpEventArgs e)
@@ -208,17 +208,17 @@ namespace ButtonPanels
             uxscrollbar7 = new Infragistics.Win.UltraWinScrollBar.UltraScrollBar();
             uxscrollbar8 = new Infragistics.Win.UltraWinScrollBar.UltraScrollBar();
             uxscrollbar9 = new Infragistics.Win.UltraWinScrollBar.UltraScrollBar();
-            waveformScrollbar = new Infragistics.Win.UltraWinScrollBar.UltraScrollBar();
-            uxfolderButton1 = new Infragistics.Win.Misc.UltraButton();
-            uxfolderButton2 = new Infragistics.Win.Misc.UltraButton();
-            uxfolderButton3 = new Infragistics.Win.Misc.UltraButton();
-            uxfolderButton4 = new Infragistics.Win.Misc.UltraButton();
-            uxfolderButton5 = new Infragistics.Win.Misc.UltraButton();
-            uxfolderButton6 = new Infragistics.Win.Misc.UltraButton();
-            uxfolderButton7 = new Infragistics.Win.Misc.UltraButton();
-            uxfolderButton8 = new Infragistics.Win.Misc.UltraButton();
-            uxfolderButton9 = new Infragistics.Win.Misc.UltraButton();
-            uxfolderButton10 = new Infragistics.Win.Misc.UltraButton();
+            uxscrollbar10 = new Infragistics.Win.UltraWinScrollBar.UltraScrollBar();
+            uxPresetButton1 = new Infragistics.Win.Misc.UltraButton();
+            uxPresetButton2 = new Infragistics.Win.Misc.UltraButton();
+            uxPresetButton3 = new Infragistics.Win.Misc.UltraButton();
+            uxPresetButton4 = new Infragistics.Win.Misc.UltraButton();
+            uxPresetButton5 = new Infragistics.Win.Misc.UltraButton();
+            uxPresetButton6 = new Infragistics.Win.Misc.UltraButton();
+            uxPresetButton7 = new Infragistics.Win.Misc.UltraButton();
+            uxPresetButton8 = new Infragistics.Win.Misc.UltraButton();
+            uxPresetButton9 = new Infragistics.Win.Misc.UltraButton();
+            uxPresetButton10 = new Infragistics.Win.Misc.UltraButton();
             ultraLabel1 = new Infragistics.Win.Misc.UltraLabel();
             ultraLabel2 = new Infragistics.Win.Misc.UltraLabel();
             ultraLabel3 = new Infragistics.Win.Misc.UltraLabel();
@@ -251,16 +251,16 @@ namespace ButtonPanels
             {
                 labels[band].Name = "ultraLabel" + (band + 1);
                 labels[band].Dock = DockStyle.Fill;
-                bandScrollBars[band].Name = band < 9 ? "uxscrollbar" + (band + 1) : "waveformScrollbar";
+                bandScrollBars[band].Name = "uxscrollbar" + (band + 1);
                 bandScrollBars[band].Minimum = -120;
                 bandScrollBars[band].Maximum = 120;
                 bandScrollBars[band].LargeChange = 1;
                 bandScrollBars[band].Dock = DockStyle.Fill;
                 bandScrollBars[band].ValueChanged += new EventHandler(uxscrollbar_ValueChanged);
-                bandButtons[band].Name = "uxfolderButton" + (band + 1);
+                bandButtons[band].Name = "uxPresetButton" + (band + 1);
                 bandButtons[band].Text = presetNames[band];
                 bandButtons[band].Dock = DockStyle.Fill;
-                bandButtons[band].Click += new EventHandler(uxfolderButton_Click);
+                bandButtons[band].Click += new EventHandler(uxPresetButton_Click);
                 tableLayoutPanel1.Controls.Add(labels[band], 0, band);
                 tableLayoutPanel1.Controls.Add(bandScrollBars[band], 1, band);
                 tableLayoutPanel1.Controls.Add(bandButtons[band], 2, band);

@@ -86,7 +86,7 @@ namespace mTrax.Tests
             ((ScrollBar)panel.Controls.Find("uxscrollbar2", true)[0]).Value = 45;
             Assert.Equal(4.5f, main.Player.Equalizer.GetBandGain(1));
 
-            ((Button)panel.Controls.Find("uxfolderButton7", true)[0]).PerformClick();
+            ((Button)panel.Controls.Find("uxPresetButton7", true)[0]).PerformClick();
             Assert.Equal(main.EqualizerPanel.LoadPresetLevels("Bass"), main.EqualizerPanel.GetBandLevels());
             Assert.Equal(8f, main.Player.Equalizer.GetBandGain(0));
             main.EqualizerPanel.ResetLevels();

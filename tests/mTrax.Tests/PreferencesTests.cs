@@ -43,12 +43,12 @@ namespace mTrax.Tests
         {
             WithPreferences(dialog =>
             {
-                TestFiles.Find<UltraOptionSet>(dialog, "optOption1").CheckedIndex = 0;
-                TestFiles.Find<ComboBox>(dialog, "cboOption1").SelectedItem = "de-DE";
-                TestFiles.Find<ComboBox>(dialog, "cboOption2").SelectedIndex = 2;
-                TestFiles.Find<UltraOptionSet>(dialog, "optOption2").SelectedItem = "Speech";
-                TestFiles.Find<UltraOptionSet>(dialog, "optOption3").CheckedIndex = 0;
-                TestFiles.Find<UltraOptionSet>(dialog, "optOption4").SelectedItem = "20";
+                TestFiles.Find<UltraOptionSet>(dialog, "optOverwriteFiles").CheckedIndex = 0;
+                TestFiles.Find<ComboBox>(dialog, "cboCulture").SelectedItem = "de-DE";
+                TestFiles.Find<ComboBox>(dialog, "cboBackupsKept").SelectedIndex = 2;
+                TestFiles.Find<UltraOptionSet>(dialog, "optTimeStretchProfile").SelectedItem = "Speech";
+                TestFiles.Find<UltraOptionSet>(dialog, "optIncludeHidden").CheckedIndex = 0;
+                TestFiles.Find<UltraOptionSet>(dialog, "optSearchDepth").SelectedItem = "20";
                 TestFiles.Find<Button>(dialog, "btnOK").PerformClick();
             });
             Assert.True(Settings.Default.OverwriteFiles);
@@ -62,8 +62,8 @@ namespace mTrax.Tests
             int overwrite = -1, depth = -1;
             WithPreferences(dialog =>
             {
-                overwrite = TestFiles.Find<UltraOptionSet>(dialog, "optOption1").CheckedIndex;
-                depth = TestFiles.Find<UltraOptionSet>(dialog, "optOption4").CheckedIndex;
+                overwrite = TestFiles.Find<UltraOptionSet>(dialog, "optOverwriteFiles").CheckedIndex;
+                depth = TestFiles.Find<UltraOptionSet>(dialog, "optSearchDepth").CheckedIndex;
                 dialog.Close();
             });
             Assert.Equal(0, overwrite);
@@ -78,11 +78,11 @@ namespace mTrax.Tests
             {
                 Button apply = TestFiles.Find<Button>(dialog, "btnApply");
                 applyEnabled[0] = apply.Enabled;
-                TestFiles.Find<UltraOptionSet>(dialog, "optOption3").CheckedIndex = 0;
+                TestFiles.Find<UltraOptionSet>(dialog, "optIncludeHidden").CheckedIndex = 0;
                 applyEnabled[1] = apply.Enabled;
                 apply.PerformClick();
                 applyEnabled[2] = apply.Enabled;
-                TestFiles.Find<UltraOptionSet>(dialog, "optOption1").CheckedIndex = 0;
+                TestFiles.Find<UltraOptionSet>(dialog, "optOverwriteFiles").CheckedIndex = 0;
                 TestFiles.Find<Button>(dialog, "btnCancel").PerformClick();
             });
             Assert.Equal(new[] { false, true, false }, applyEnabled);
@@ -109,7 +109,7 @@ namespace mTrax.Tests
         {
             using (frmPreferences dialog = new frmPreferences())
             {
-                UltraComboEditor backups = TestFiles.Find<UltraComboEditor>(dialog, "cboOption2");
+                UltraComboEditor backups = TestFiles.Find<UltraComboEditor>(dialog, "cboBackupsKept");
                 backups.SelectedIndex = 8;
                 SpinButtonHelper.OnSpinClick(backups, new SpinButtonClickEventArgs(SpinButtonItem.NextItem));
                 Assert.Equal(9, backups.SelectedIndex);

@@ -29,8 +29,8 @@ namespace DravaLia.mTrax
 		/// the Controls collection.
 		/// </summary>
 		private IContainer components;
-		private Infragistics.Win.UltraWinEditors.UltraOptionSet optOption1;
-		private UltraGroupBox grpOption1;
+		private Infragistics.Win.UltraWinEditors.UltraOptionSet optOverwriteFiles;
+		private UltraGroupBox grpOverwriteFiles;
 		private UltraTabControl tabPreferences;
 		/// <summary>
 		/// Controls placed on the shared page appear on every tab, not just one.
@@ -41,19 +41,19 @@ namespace DravaLia.mTrax
 		private UltraButton btnOK;
 		private UltraButton btnCancel;
 		private UltraButton btnApply;
-		private UltraGroupBox grpOption2;
-		private Infragistics.Win.UltraWinEditors.UltraOptionSet optOption2;
-		private UltraGroupBox grpOption3;
-		private Infragistics.Win.UltraWinEditors.UltraOptionSet optOption3;
+		private UltraGroupBox grpCulture;
+		private Infragistics.Win.UltraWinEditors.UltraOptionSet optTimeStretchProfile;
+		private UltraGroupBox grpBackupsKept;
+		private Infragistics.Win.UltraWinEditors.UltraOptionSet optIncludeHidden;
 		private UltraTabPageControl tabPage3;
-		private UltraGroupBox grpOption4;
-		private Infragistics.Win.UltraWinEditors.UltraOptionSet optOption4;
-		private UltraGroupBox grpOption5;
+		private UltraGroupBox grpTimeStretchProfile;
+		private Infragistics.Win.UltraWinEditors.UltraOptionSet optSearchDepth;
+		private UltraGroupBox grpIncludeHidden;
 		private Infragistics.Win.UltraWinEditors.UltraOptionSet optOption5;
-		private UltraGroupBox grpOption6;
+		private UltraGroupBox grpSearchDepth;
 		private UltraGroupBox grpOption7;
 		private Infragistics.Win.UltraWinEditors.UltraOptionSet optOption6;
-		private Infragistics.Win.UltraWinEditors.UltraComboEditor cboOption1;
+		private Infragistics.Win.UltraWinEditors.UltraComboEditor cboCulture;
 		private UltraGroupBox grpOption8;
 		private Infragistics.Win.UltraWinEditors.UltraOptionSet optOption7;
 		private UltraGroupBox grpOption9;
@@ -61,7 +61,7 @@ namespace DravaLia.mTrax
 		private UltraGroupBox grpOption10;
 		private Infragistics.Win.UltraWinEditors.UltraOptionSet optOption9;
 		private UltraGroupBox grpOption11;
-		private Infragistics.Win.UltraWinEditors.UltraComboEditor cboOption2;
+		private Infragistics.Win.UltraWinEditors.UltraComboEditor cboBackupsKept;
 		private UltraToolTipManager toolTipManager;
 		private UltraGroupBox grpOption12;
 		private Infragistics.Win.UltraWinEditors.UltraOptionSet optOption10;
@@ -93,14 +93,14 @@ namespace DravaLia.mTrax
 
 		private void btnApply_Click(object sender, EventArgs e)
 		{
-		    Properties.Settings.Default.OverwriteFiles = optOption1.CheckedIndex == 0;
-		    Properties.Settings.Default.CurrentCulture = (string)cboOption1.SelectedItem;
+		    Properties.Settings.Default.OverwriteFiles = optOverwriteFiles.CheckedIndex == 0;
+		    Properties.Settings.Default.CurrentCulture = (string)cboCulture.SelectedItem;
 		    Properties.Settings.Default.Save();
-		    string profile = (string)optOption2.SelectedItem;
+		    string profile = (string)optTimeStretchProfile.SelectedItem;
 		    TimeStretchProfileManager.CurrentProfile = TimeStretchProfileManager.TimeStretchProfiles[profile];
-		    SearchNode.IncludeHidden = optOption3.CheckedIndex == 0;
-		    SearchNode.MaxDepth = int.Parse((string)optOption4.SelectedItem);
-		    AppStartup.DataStore.Settings.MaxBackupFiles = cboOption2.SelectedIndex + 1;
+		    SearchNode.IncludeHidden = optIncludeHidden.CheckedIndex == 0;
+		    SearchNode.MaxDepth = int.Parse((string)optSearchDepth.SelectedItem);
+		    AppStartup.DataStore.Settings.MaxBackupFiles = cboBackupsKept.SelectedIndex + 1;
 		    AppStartup.DataStore.Settings.TimeStretchProfile = profile;
 		    AppStartup.DataStore.Settings.IncludeHidden = SearchNode.IncludeHidden;
 		    AppStartup.DataStore.Settings.SearchDepth = SearchNode.MaxDepth;
@@ -135,12 +135,12 @@ namespace DravaLia.mTrax
 
 		private void LoadSettings()
 		{
-		    optOption1.CheckedIndex = Properties.Settings.Default.OverwriteFiles ? 0 : 1;
-		    cboOption1.SelectedItem = Properties.Settings.Default.CurrentCulture;
-		    cboOption2.SelectedIndex = SpinButtonHelper.Clamp(AppStartup.DataStore.Settings.MaxBackupFiles, 1, 10) - 1;
-		    optOption2.SelectedItem = TimeStretchProfileManager.CurrentProfile.Name;
-		    optOption3.CheckedIndex = SearchNode.IncludeHidden ? 0 : 1;
-		    optOption4.SelectedItem = SearchNode.MaxDepth.ToString();
+		    optOverwriteFiles.CheckedIndex = Properties.Settings.Default.OverwriteFiles ? 0 : 1;
+		    cboCulture.SelectedItem = Properties.Settings.Default.CurrentCulture;
+		    cboBackupsKept.SelectedIndex = SpinButtonHelper.Clamp(AppStartup.DataStore.Settings.MaxBackupFiles, 1, 10) - 1;
+		    optTimeStretchProfile.SelectedItem = TimeStretchProfileManager.CurrentProfile.Name;
+		    optIncludeHidden.CheckedIndex = SearchNode.IncludeHidden ? 0 : 1;
+		    optSearchDepth.SelectedItem = SearchNode.MaxDepth.ToString();
 		    SetModified(false);
 		}
 
@@ -225,26 +225,26 @@ namespace DravaLia.mTrax
 	        btnOK = new UltraButton();
 	        btnCancel = new UltraButton();
 	        btnApply = new UltraButton();
-	        optOption1 = NewOptions("optOption1", "Yes", "No");
-	        cboOption1 = NewCombo("cboOption1", "", "en-US", "en-GB", "de-DE", "fr-FR", "es-ES", "it-IT", "nl-NL");
-	        cboOption2 = NewCombo("cboOption2", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10");
-	        optOption2 = NewOptions("optOption2", new List<string>(TimeStretchProfileManager.TimeStretchProfiles.Keys).ToArray());
-	        optOption3 = NewOptions("optOption3", "Yes", "No");
-	        optOption4 = NewOptions("optOption4", "5", "10", "20");
-	        grpOption1 = NewGroup("grpOption1", "Overwrite files", optOption1, 0);
-	        grpOption2 = NewGroup("grpOption2", "Culture", cboOption1, 1);
-	        grpOption3 = NewGroup("grpOption3", "Backups kept", cboOption2, 2);
-	        grpOption4 = NewGroup("grpOption4", "Time-stretch profile", optOption2, 0);
-	        grpOption5 = NewGroup("grpOption5", "Include hidden folders", optOption3, 0);
-	        grpOption6 = NewGroup("grpOption6", "Search depth", optOption4, 1);
+	        optOverwriteFiles = NewOptions("optOverwriteFiles", "Yes", "No");
+	        cboCulture = NewCombo("cboCulture", "", "en-US", "en-GB", "de-DE", "fr-FR", "es-ES", "it-IT", "nl-NL");
+	        cboBackupsKept = NewCombo("cboBackupsKept", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10");
+	        optTimeStretchProfile = NewOptions("optTimeStretchProfile", new List<string>(TimeStretchProfileManager.TimeStretchProfiles.Keys).ToArray());
+	        optIncludeHidden = NewOptions("optIncludeHidden", "Yes", "No");
+	        optSearchDepth = NewOptions("optSearchDepth", "5", "10", "20");
+	        grpOverwriteFiles = NewGroup("grpOverwriteFiles", "Overwrite files", optOverwriteFiles, 0);
+	        grpCulture = NewGroup("grpCulture", "Culture", cboCulture, 1);
+	        grpBackupsKept = NewGroup("grpBackupsKept", "Backups kept", cboBackupsKept, 2);
+	        grpTimeStretchProfile = NewGroup("grpTimeStretchProfile", "Time-stretch profile", optTimeStretchProfile, 0);
+	        grpIncludeHidden = NewGroup("grpIncludeHidden", "Include hidden folders", optIncludeHidden, 0);
+	        grpSearchDepth = NewGroup("grpSearchDepth", "Search depth", optSearchDepth, 1);
 	        SuspendLayout();
 
 	        tabPage1.Text = "General";
-	        tabPage1.Controls.AddRange(new Control[] { grpOption1, grpOption2, grpOption3 });
+	        tabPage1.Controls.AddRange(new Control[] { grpOverwriteFiles, grpCulture, grpBackupsKept });
 	        tabPage2.Text = "Playback";
-	        tabPage2.Controls.Add(grpOption4);
+	        tabPage2.Controls.Add(grpTimeStretchProfile);
 	        tabPage3.Text = "Library search";
-	        tabPage3.Controls.AddRange(new Control[] { grpOption5, grpOption6 });
+	        tabPage3.Controls.AddRange(new Control[] { grpIncludeHidden, grpSearchDepth });
 	        tabPreferences.Name = "tabPreferences";
 	        tabPreferences.Dock = DockStyle.Fill;
 	        tabPreferences.TabPages.AddRange(new TabPage[] { tabPage1, tabPage2, tabPage3 });
@@ -265,14 +265,14 @@ namespace DravaLia.mTrax
 	        tabSharedControlsPage.Height = 42;
 	        tabSharedControlsPage.Controls.AddRange(new Control[] { btnOK, btnCancel, btnApply });
 
-	        SetToolTip(grpOption1, "Overwrite files", "Whether tags edited in a track list are written back to their files.");
-	        SetToolTip(grpOption2, "Culture", "The language and formats used from the next start on; empty is the system's.");
-	        SetToolTip(grpOption3, "Backups kept", "How many backups of the library the program keeps.");
-	        SetToolTip(grpOption4, "Time-stretch profile", "The tempo settings the player's next track uses.");
-	        SetToolTip(grpOption5, "Include hidden folders", "Whether the library folder search looks into hidden folders.");
-	        SetToolTip(grpOption6, "Search depth", "How many folders deep the library folder search goes.");
-	        cboOption1.SpinButtonClick += new SpinButtonClickEventHandler(SpinButtonHelper.OnSpinClick);
-	        cboOption2.SpinButtonClick += new SpinButtonClickEventHandler(SpinButtonHelper.OnSpinClick);
+	        SetToolTip(grpOverwriteFiles, "Overwrite files", "Whether tags edited in a track list are written back to their files.");
+	        SetToolTip(grpCulture, "Culture", "The language and formats used from the next start on; empty is the system's.");
+	        SetToolTip(grpBackupsKept, "Backups kept", "How many backups of the library the program keeps.");
+	        SetToolTip(grpTimeStretchProfile, "Time-stretch profile", "The tempo settings the player's next track uses.");
+	        SetToolTip(grpIncludeHidden, "Include hidden folders", "Whether the library folder search looks into hidden folders.");
+	        SetToolTip(grpSearchDepth, "Search depth", "How many folders deep the library folder search goes.");
+	        cboCulture.SpinButtonClick += new SpinButtonClickEventHandler(SpinButtonHelper.OnSpinClick);
+	        cboBackupsKept.SpinButtonClick += new SpinButtonClickEventHandler(SpinButtonHelper.OnSpinClick);
 
 	        Controls.Add(tabPreferences);
 	        Controls.Add(tabSharedControlsPage);
